@@ -1,5 +1,3 @@
-using BaseFrame;
-using DG.Tweening;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using BaseFrame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,18 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum ElementType
-{
-    BackGround,
-    Player,
-    Wall,
-    Cannon,
-    Gold,
-    KeyItem,
-    Ice,
-    EndTrigger,
-}
-
 public abstract class ElementBase : MonoBase,IElement
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LocalModels.Bean;
 using System;
 using System.Globalization;
-using Skill;
 using UnityEngine.UI;
 using UnityEngine.AI;
 using UnityEngine;

@@ -79,7 +79,7 @@ public class LevelItemData : DataItemBase
         // gives a newly opened level.
         if (dataTemp.ID==1)
         {
-            if (levelState==LevelState.LockState)  SetLevelState(LevelState.Locking);
+            if (levelState==LevelState.Lock)  SetLevelState(LevelState.Locking);
         }
         
         ReadMap();

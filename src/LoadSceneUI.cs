@@ -1,4 +1,3 @@
-using BaseFrame;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,0 +1,48 @@
+// Stand-in for Unity's asset classes (Sprite, Texture, Texture2D, Material, Font, AudioClip, TextAsset):
+// named blank assets that Resources makes; they hold no pixels, glyphs, shader or samples (nothing is drawn or played).
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        internal Sprite() { }
+    }
+
+    public class Texture : Object
+    {
+        internal Texture() { }
+    }
+
+    public class Texture2D : Texture
+    {
+        internal Texture2D() { }
+    }
+
+    public class Material : Object
+    {
+        internal Material() { }
+    }
+
+    public class Font : Object
+    {
+        internal Font() { }
+    }
+
+    public class AudioClip : Object
+    {
+        internal AudioClip() { }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly string m_Text;
+
+        internal TextAsset() : this("") { }
+
+        public TextAsset(string text)
+        {
+            m_Text = text;
+        }
+
+        public string text => m_Text;
+    }
+}

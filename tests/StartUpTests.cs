@@ -1,0 +1,21 @@
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class StartUpTests
+{
+    [Fact]
+    public void LoadingBarOpensTheMainScreenOnTheLevelMapWithTheGoldCount()
+    {
+        using (var play = new Play())
+        {
+            var output = play.Run("wait 2", "show", "click picLoadingMask", "show");
+            var shows = output.Split("> show");
+            Assert.Contains("[Main]", shows[1]);
+            Assert.Contains("lblGold: 0", shows[1]);
+            Assert.Contains("button picLoadingMask", shows[1]);
+            Assert.DoesNotContain("button picLoadingMask", shows[2]);
+            Assert.Contains("Item1/picBG", shows[2]);
+        }
+    }
+}
