@@ -142,9 +142,18 @@ public static class Program
         return string.Join("/", names);
     }
 
+    /// <summary>The path ends with the wanted name, and the wanted parents stand above it in order.</summary>
     static bool Matches(string path, string wanted)
     {
-        return path == wanted || path.EndsWith("/" + wanted);
+        var have = path.Split('/');
+        var want = wanted.Split('/');
+        if (have[have.Length - 1] != want[want.Length - 1]) return false;
+        int w = want.Length - 2;
+        for (int h = have.Length - 2; h >= 0 && w >= 0; h--)
+        {
+            if (have[h] == want[w]) w--;
+        }
+        return w < 0;
     }
 
     /// <summary>Components under a view, leaving out the other views nested in it.</summary>

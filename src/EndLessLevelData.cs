@@ -93,11 +93,7 @@ public class EndlessLevelData : LevelDataBase
     protected override void LoadMap(int index)
     {
         loadMapIndx = index;
-        if (loadMapIndx >= listPreMap.Count)
-        {
-            loadMapIndx = 0;
-        }
-        var template = listPreMap[loadMapIndx];
+        var template = listPreMap[loadMapIndx % listPreMap.Count];
         var config = PoolManager.Spawn<MapItem>(template.mapID, "Rush_map/", Vector3.zero, SingletonMono<MapControl>.Instance.transform);
         GameTool.InitTrans(config.transform);
         config.Init(colorGroupDataItem, template.groupId, template.levelId,false);

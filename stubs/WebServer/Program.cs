@@ -1,5 +1,5 @@
 // Stand-in for the game's remote config server and the time server, on loopback only:
-//   GET /games/PixelCrush/GameConfig  -> config.json kept beside this program (the VersionData
+//   GET .../GameConfig               -> config.json kept beside this program (the VersionData
 //                                        shape DownloadGameConfig parses, an entry for version 1.0)
 //   GET /cgi-bin/gts/time5a.pr?a=1    -> "0=" + milliseconds since 1970 on the UTC+8 clock (the
 //                                        game drops the first two characters and takes 8 hours off)
@@ -22,7 +22,7 @@ while (true)
     string path = context.Request.Url.AbsolutePath;
     string body = null;
     string type = "text/plain";
-    if (path == "/games/PixelCrush/GameConfig")
+    if (path.EndsWith("/GameConfig"))
     {
         body = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json"));
         type = "application/json";

@@ -21,8 +21,6 @@ namespace UnityEngine
                 (this as MonoBehaviour)?.Sync();
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && !destroyed && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool activeSelfField = true;
         /// <summary>A loaded prefab (or a copy being built): it and everything under it get no lifecycle.</summary>
         internal bool isAsset;
-        internal bool dontDestroyOnLoad;
         internal readonly List<Component> components = new List<Component>();
         Transform m_Transform;
         public int layer;

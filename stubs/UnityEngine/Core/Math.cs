@@ -60,7 +60,6 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
     }
 
     /// <summary>Unity's rotation: Euler angles apply Z, then X, then Y (q = qy * qx * qz).</summary>

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Object: name, destroyed-equals-null, Destroy, DontDestroyOnLoad, FindObjectOfType and
-// Instantiate (a deep copy by the serialization rules in contracts.md). Leaves out instance ids, hide flags
-// and ScriptableObject cloning (only GameObjects and components are copied).
+// Instantiate (a deep copy by the serialization rules in contracts.md). Leaves out instance ids, hide flags,
+// scene unloading (so DontDestroyOnLoad has nothing to do) and cloning of anything but GameObjects and components.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,11 +39,8 @@ namespace UnityEngine
             else if (!(obj is null)) obj.destroyed = true;
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
-        }
+        /// <summary>Nothing to do: the stand-in never unloads a scene's objects.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
 
         /// <summary>The first component of type T on an active scene object.</summary>
         public static T FindObjectOfType<T>() where T : Object

@@ -58,7 +58,6 @@ namespace UnityEngine
             position += relativeTo == Space.World ? translation : rotation * translation;
 
         public Transform parent { get => parentField; set => SetParent(value); }
-        internal Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
