@@ -15,7 +15,7 @@ public class StartUpTests
             Assert.Contains("lblGold: 0", shows[1]);
             Assert.Contains("button picLoadingMask", shows[1]);
             Assert.DoesNotContain("button picLoadingMask", shows[2]);
-            Assert.Contains("Item1/picBG", shows[2]);
+            Assert.Contains("Item1/GroupUnlock/picBG", shows[2]);
         }
     }
 }
