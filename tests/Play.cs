@@ -38,6 +38,49 @@ public sealed class Play : IDisposable
         }
     }
 
+    /// <summary>Saved progress written before a run, as an earlier session would have left it.</summary>
+    public void Preset(string json)
+    {
+        Directory.CreateDirectory(PrefsDir);
+        File.WriteAllText(Path.Combine(PrefsDir, "PlayerPrefs.json"), json);
+    }
+
+    public string Prefs()
+    {
+        return File.ReadAllText(Path.Combine(PrefsDir, "PlayerPrefs.json"));
+    }
+
+    /// <summary>Taps, each followed by the flight to the next cannon.</summary>
+    public static string[] Taps(int count)
+    {
+        var commands = new List<string>();
+        for (int i = 0; i < count; i++)
+        {
+            commands.Add("tap");
+            commands.Add("wait 0.6");
+        }
+        return commands.ToArray();
+    }
+
+    public static string[] Join(params object[] parts)
+    {
+        var commands = new List<string>();
+        foreach (var part in parts)
+        {
+            if (part is string one) commands.Add(one);
+            else commands.AddRange((string[])part);
+        }
+        return commands.ToArray();
+    }
+
+    /// <summary>What the n-th `show` printed (1-based).</summary>
+    public static string Show(string output, int n)
+    {
+        var block = output.Split("> show\n")[n];
+        int end = block.IndexOf("\n> ");
+        return end < 0 ? block : block.Substring(0, end);
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(PrefsDir)) Directory.Delete(PrefsDir, true);
