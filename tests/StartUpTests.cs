@@ -9,13 +9,15 @@ public class StartUpTests
     {
         using (var play = new Play())
         {
-            var output = play.Run("wait 2", "show", "click picLoadingMask", "show");
+            var output = play.Run("show", "wait 2", "show", "click picLoadingMask", "show");
             var shows = output.Split("> show");
-            Assert.Contains("[Main]", shows[1]);
-            Assert.Contains("lblGold: 0", shows[1]);
-            Assert.Contains("button picLoadingMask", shows[1]);
-            Assert.DoesNotContain("button picLoadingMask", shows[2]);
-            Assert.Contains("Item1/GroupUnlock/picBG", shows[2]);
+            Assert.Contains("[LoadSceneUI]", shows[1]);
+            Assert.DoesNotContain("[LoadSceneUI]", shows[2]);
+            Assert.Contains("[Main]", shows[2]);
+            Assert.Contains("lblGold: 0", shows[2]);
+            Assert.Contains("button picLoadingMask", shows[2]);
+            Assert.DoesNotContain("button picLoadingMask", shows[3]);
+            Assert.Contains("Item1/GroupUnlock/picBG", shows[3]);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Object: name, destroyed-equals-null, Destroy, DontDestroyOnLoad, FindObjectOfType and
-// Instantiate (a deep copy by the serialization rules in contracts.md). Leaves out instance ids, hide flags,
+// Instantiate (a deep copy of the serialized fields, references into the copy remapped). Leaves out instance ids, hide flags,
 // scene unloading (so DontDestroyOnLoad has nothing to do) and cloning of anything but GameObjects and components.
 using System;
 using System.Collections;
