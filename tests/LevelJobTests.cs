@@ -10,7 +10,7 @@ public class LevelJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run("wait 1", Open, "show", "drag Scroll View -400", "show", "drag Scroll View 400", "show");
+            var output = play.Run("wait 1", Open, "show", "drag Scroll View -100", "show", "drag Scroll View 100", "show");
             var first = Play.Show(output, 1);
             Assert.Contains("Item1/lblLevel: 1", first);
             Assert.Contains("Item2/GroupLock/lbl: Locked", first);
