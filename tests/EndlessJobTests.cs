@@ -10,16 +10,16 @@ public class EndlessJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join(ToEndless, "show", "click btnPlay", "wait 2", Play.Taps(3), "show", Play.Taps(5),
+            var output = play.Run(Play.Join(ToEndless, "show", "click btnPlay", "wait 2", Play.Taps(3), "show", Play.Taps(8),
                 "wait 8", "show", "click btnBack", "wait 1", "click Button3/picBg", "show"));
             Assert.Contains("Endless/lblBestValue: 0", Play.Show(output, 1));
             Assert.Contains("GroupScore/lblScoreValue: 1", Play.Show(output, 2));
             var result = Play.Show(output, 3);
             Assert.Contains("[GameResult]", result);
-            Assert.Contains("GroupEndlessInfo/lblScore: 10", result);
+            Assert.Contains("GroupEndlessInfo/lblScore: 18", result);
             Assert.Contains("button btnAgain", result);
-            Assert.Contains("Endless/lblBestValue: 10", Play.Show(output, 4));
-            Assert.Contains("Endless/lblBestValue: 10", Play.Show(play.Run(ToEndless[0], ToEndless[1], ToEndless[2], "show"), 1));
+            Assert.Contains("Endless/lblBestValue: 18", Play.Show(output, 4));
+            Assert.Contains("Endless/lblBestValue: 18", Play.Show(play.Run(ToEndless[0], ToEndless[1], ToEndless[2], "show"), 1));
         }
     }
 
@@ -28,7 +28,7 @@ public class EndlessJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(8), "wait 2", "show", "click BtnGold", "show", "wait 1", "show"));
+            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(11), "wait 2", "show", "click BtnGold", "show", "wait 1", "show"));
             Assert.Contains("[Vibrate]", output);
             var countdown = Play.Show(output, 1);
             Assert.Contains("[Restart]", countdown);
@@ -47,7 +47,7 @@ public class EndlessJobTests
         using (var play = new Play())
         {
             play.Preset("{\"Item_Gold\":\"1000\",\"NewUserGuide\":0}");
-            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(8), "wait 2", "click BtnGold", "wait 1", "show",
+            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(11), "wait 2", "click BtnGold", "wait 1", "show",
                 Play.Taps(1), "wait 2", "show", "click BtnAD", "wait 1", Play.Taps(1), "wait 2", "show", "wait 6", "show"));
             var revived = Play.Show(output, 1);
             Assert.Contains("[BattleUI]", revived);
@@ -66,7 +66,7 @@ public class EndlessJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(8), "wait 2", "click BtnClose", "wait 1", "show"));
+            var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(11), "wait 2", "click BtnClose", "wait 1", "show"));
             Assert.Contains("[GameResult]", Play.Show(output, 1));
             Assert.Contains("[SDK] event endLessFail", output);
         }
