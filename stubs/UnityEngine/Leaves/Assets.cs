@@ -1,5 +1,5 @@
-// Stand-in for Unity's asset classes (Sprite, Texture, Texture2D, Material, Font, AudioClip, TextAsset):
-// named blank assets that Resources makes; they hold no pixels, glyphs, shader or samples (nothing is drawn or played).
+// Stand-in for Unity's asset classes (Sprite, Texture, Material, Font, AudioClip, TextAsset):
+// named blank assets (Resources makes the sprites, sounds and texts); they hold no pixels, glyphs, shader or samples (nothing is drawn or played).
 namespace UnityEngine
 {
     public class Sprite : Object
@@ -10,11 +10,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         internal Texture() { }
-    }
-
-    public class Texture2D : Texture
-    {
-        internal Texture2D() { }
     }
 
     public class Material : Object

@@ -29,14 +29,10 @@ namespace UnityEngine
 
         internal override bool WorldBox(out Vector3 min, out Vector3 max)
         {
-            float sx = 1, sy = 1, sz = 1;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                Vector3 l = t.localScale;
-                sx *= l.x; sy *= l.y; sz *= l.z;
-            }
-            Vector3 c = transform.position + new Vector3(center.x * sx, center.y * sy, center.z * sz);
-            Vector3 h = new Vector3(Math.Abs(size.x * sx), Math.Abs(size.y * sy), Math.Abs(size.z * sz)) * 0.5f;
+            Vector3 s = transform.lossyScale;
+            Vector3 c = transform.position + Vector3.Scale(center, s);
+            Vector3 h = Vector3.Scale(size, s) * 0.5f;
+            h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z));
             min = c - h;
             max = c + h;
             return true;
@@ -55,9 +51,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction)
         {
-            float m = (float)Math.Sqrt(direction.x * direction.x + direction.y * direction.y + direction.z * direction.z);
             this.origin = origin;
-            this.direction = m > 0 ? direction * (1f / m) : direction;
+            this.direction = direction.normalized;
         }
     }
 

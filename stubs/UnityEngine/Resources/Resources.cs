@@ -17,10 +17,7 @@ namespace UnityEngine
         {
             (".txt", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
             (".png", typeof(Sprite), f => new Sprite()),
-            (".png", typeof(Texture2D), f => new Texture2D()),
             (".wav", typeof(AudioClip), f => new AudioClip()),
-            (".mat", typeof(Material), f => new Material()),
-            (".ttf", typeof(Font), f => new Font()),
         };
 
         public static T Load<T>(string path) where T : Object
@@ -73,20 +70,32 @@ namespace UnityEngine
         }
     }
 
-    /// Done two frames after the request; the asset itself is loaded at once.
-    public class ResourceRequest : AsyncOperation
+    /// Stand-in only: an operation whose progress reaches 1 a fixed number of frames after it starts.
+    public class FrameOperation : AsyncOperation
     {
         readonly int startFrame = Time.frameCount;
+        readonly int frames;
+
+        internal FrameOperation(int frames)
+        {
+            this.frames = frames;
+        }
+
+        public override float progress { get { return Math.Min(1f, (Time.frameCount - startFrame) / (float)frames); } }
+        public override bool isDone { get { return progress >= 1f; } }
+    }
+
+    /// Done two frames after the request; the asset itself is loaded at once.
+    public class ResourceRequest : FrameOperation
+    {
         readonly Object loaded;
 
-        internal ResourceRequest(Object asset)
+        internal ResourceRequest(Object asset) : base(2)
         {
             loaded = asset;
         }
 
         public Object asset { get { return loaded; } }
-        public override float progress { get { return Math.Min(1f, (Time.frameCount - startFrame) / 2f); } }
-        public override bool isDone { get { return progress >= 1f; } }
     }
 }
 
@@ -97,14 +106,7 @@ namespace UnityEngine.SceneManagement
         /// Progress reaches 1 three frames later; nothing is loaded (the start makes the objects).
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
-            return new SceneLoad();
-        }
-
-        class SceneLoad : AsyncOperation
-        {
-            readonly int startFrame = Time.frameCount;
-            public override float progress { get { return Math.Min(1f, (Time.frameCount - startFrame) / 3f); } }
-            public override bool isDone { get { return progress >= 1f; } }
+            return new FrameOperation(3);
         }
     }
 }
