@@ -37,20 +37,14 @@ namespace UnityEngine
 {
     internal static class PrefabLoader
     {
-        class Node
-        {
-            public GameObject go;
-            public List<Node> kids = new List<Node>();
-        }
-
         static readonly string[] nodeAttrs = { "active=", "pos=", "rot=", "scale=", "layer=" };
         static Dictionary<string, List<Type>> componentTypes;
 
         internal static GameObject Load(string file, string shownName)
         {
             string[] lines = File.ReadAllLines(file);
-            Node root = null;
-            var stack = new List<Node>();
+            GameObject root = null;
+            var stack = new List<GameObject>();
             var fields = new List<(Component target, List<(string text, int start)> tokens, int line)>();
             for (int i = 0; i < lines.Length; i++)
             {
@@ -66,12 +60,12 @@ namespace UnityEngine
                     {
                         if (level == 0) throw Bad("component line without a node");
                         var tokens = Split(text.Substring(1), ' ');
-                        Component c = AddComponent(stack[level - 1].go, FindType(tokens[0].text));
+                        Component c = AddComponent(stack[level - 1], FindType(tokens[0].text));
                         tokens.RemoveAt(0);
                         fields.Add((c, tokens, i + 1));
                         continue;
                     }
-                    Node node = MakeNode(text, level == 0 ? null : stack[level - 1]);
+                    GameObject node = MakeNode(text, level == 0 ? null : stack[level - 1]);
                     if (level == 0) root = node;
                     stack.RemoveRange(level, stack.Count - level);
                     stack.Add(node);
@@ -93,13 +87,12 @@ namespace UnityEngine
                     throw Where(shownName, f.line, e);
                 }
             }
-            return root.go;
+            return root;
         }
 
         /// The first component on go that is of the given type (the transform included).
         internal static Component FirstComponent(GameObject go, Type type)
         {
-            if (type.IsInstanceOfType(go.transform)) return go.transform;
             foreach (Component c in go.GetComponents<Component>())
                 if (type.IsInstanceOfType(c)) return c;
             return null;
@@ -116,19 +109,15 @@ namespace UnityEngine
             return new InvalidDataException(message);
         }
 
-        static Node MakeNode(string text, Node parent)
+        static GameObject MakeNode(string text, GameObject parent)
         {
             var tokens = Split(text, ' ');
             int first = tokens.Count;
             while (first > 1 && Array.Exists(nodeAttrs, a => tokens[first - 1].text.StartsWith(a, StringComparison.Ordinal))) first--;
             string name = first == tokens.Count ? text : text.Substring(0, tokens[first].start).TrimEnd();
-            var node = new Node { go = new GameObject(name, true) };
-            Transform t = node.go.transform;
-            if (parent != null)
-            {
-                t.SetParent(parent.go.transform);
-                parent.kids.Add(node);
-            }
+            var node = new GameObject(name, true);
+            Transform t = node.transform;
+            if (parent != null) t.SetParent(parent.transform);
             t.localPosition = Vector3.zero;
             t.localEulerAngles = Vector3.zero;
             t.localScale = Vector3.one;
@@ -136,7 +125,7 @@ namespace UnityEngine
             {
                 string token = tokens[k].text;
                 string value = token.Substring(token.IndexOf('=') + 1);
-                if (token.StartsWith("active=")) node.go.SetActive((bool)Value(value, typeof(bool), null));
+                if (token.StartsWith("active=")) node.SetActive((bool)Value(value, typeof(bool), null));
                 else if (token.StartsWith("pos=")) t.localPosition = (Vector3)Value(value, typeof(Vector3), null);
                 else if (token.StartsWith("rot=")) t.localEulerAngles = (Vector3)Value(value, typeof(Vector3), null);
                 else if (token.StartsWith("scale=")) t.localScale = (Vector3)Value(value, typeof(Vector3), null);
@@ -145,7 +134,7 @@ namespace UnityEngine
                     int layer;
                     if (!int.TryParse(value, out layer)) layer = LayerMask.NameToLayer(value);
                     if (layer < 0) throw Bad("unknown layer " + value);
-                    node.go.layer = layer;
+                    node.layer = layer;
                 }
             }
             return node;
@@ -195,7 +184,7 @@ namespace UnityEngine
         }
 
         // Sets one `field=value` on target (a component or a plain object being read).
-        static void Assign(object target, string token, Node root)
+        static void Assign(object target, string token, GameObject root)
         {
             int eq = token.IndexOf('=');
             if (eq <= 0) throw Bad("expected field=value, got " + token);
@@ -220,7 +209,7 @@ namespace UnityEngine
             throw Bad(target.GetType().Name + " has no field or settable property " + name);
         }
 
-        static object Value(string s, Type type, Node root)
+        static object Value(string s, Type type, GameObject root)
         {
             if (s.Length == 0) throw Bad("empty value");
             if (s == "null")
@@ -273,7 +262,7 @@ namespace UnityEngine
             throw Bad("cannot read " + s + " as " + type.Name);
         }
 
-        static object List(string inner, Type type, Node root)
+        static object List(string inner, Type type, GameObject root)
         {
             Type element = type.IsArray ? type.GetElementType()
                 : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0]
@@ -287,20 +276,13 @@ namespace UnityEngine
             return array;
         }
 
-        static object Reference(string path, Type type, Node root)
+        static object Reference(string path, Type type, GameObject root)
         {
-            Node node = root;
-            if (path != ".")
-            {
-                foreach (string segment in path.Split('/'))
-                {
-                    node = node.kids.Find(k => k.go.name == segment);
-                    if (node == null) throw Bad("no node @" + path);
-                }
-            }
-            if (type == typeof(GameObject)) return node.go;
+            Transform node = path == "." ? root.transform : root.transform.Find(path);
+            if (node == null) throw Bad("no node @" + path);
+            if (type == typeof(GameObject)) return node.gameObject;
             if (!typeof(Component).IsAssignableFrom(type)) throw Bad("a reference for " + type.Name);
-            Component c = FirstComponent(node.go, type);
+            Component c = FirstComponent(node.gameObject, type);
             if (c == null) throw Bad("no " + type.Name + " on @" + path);
             return c;
         }
