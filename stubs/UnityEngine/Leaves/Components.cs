@@ -29,16 +29,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Pause()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)
