@@ -47,7 +47,6 @@ namespace UnityEngine
         public static void LogError(object message) => Write("Error", message);
         public static void LogException(Exception e) => Write("Exception", e);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 
         static void Write(string kind, object message) =>
             Console.WriteLine("[" + kind + "] " + (message ?? "Null").ToString().Replace("\r", "").Replace("\n", " | "));

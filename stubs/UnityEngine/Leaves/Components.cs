@@ -101,14 +101,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>There is no Java here: every constructor throws, as it does off Android.</summary>
+    /// <summary>There is no Java here: AndroidJavaClass's constructor throws, as it does off Android.</summary>
     public class AndroidJavaObject : System.IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            throw new System.Exception("AndroidJavaObject " + className + ": no Java VM here");
-        }
-
         protected AndroidJavaObject()
         {
         }

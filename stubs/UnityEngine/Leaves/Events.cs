@@ -16,8 +16,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => Listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
-
         public void RemoveAllListeners() => Listeners.Clear();
 
         /// <summary>Runs the listeners there were when it was called.</summary>

@@ -59,12 +59,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider m_Collider;
-        internal Vector3 m_Point;
-        internal float m_Distance;
-        public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Vector3 point { get { return m_Point; } }
-        public float distance { get { return m_Distance; } }
     }
 
     public struct LayerMask
@@ -151,15 +146,15 @@ namespace UnityEngine
         {
             hitInfo = default(RaycastHit);
             bool hit = false;
+            float nearest = 0;
             foreach (Box b in LiveBoxes())
             {
                 if ((layerMask & (1 << b.c.gameObject.layer)) == 0) continue;
                 float t = Enter(ray, b.min, b.max);
-                if (t < 0 || t > maxDistance || (hit && t >= hitInfo.m_Distance)) continue;
+                if (t < 0 || t > maxDistance || (hit && t >= nearest)) continue;
                 hit = true;
                 hitInfo.m_Collider = b.c;
-                hitInfo.m_Distance = t;
-                hitInfo.m_Point = ray.origin + ray.direction * t;
+                nearest = t;
             }
             return hit;
         }

@@ -7,23 +7,22 @@
 //   blank     = a line of spaces only;  comment = a line whose first non-space char is '#'
 //   indent    = 2 spaces per level; a node or component line belongs to the node one level up
 //   node      = Name { attr }          Name: the rest of the line (may hold spaces)
-//   attr      = active=false|true | pos=(x,y,z) | rot=(x,y,z) | scale=(x,y,z) | layer=Name|number
-//               trailing tokens only; pos/rot/scale are local, rot in Euler degrees;
-//               layers: Default, UI, Cannon, Obs (LayerMask.NameToLayer)
+//   attr      = active=false|true | pos=(x,y,z) | layer=Name
+//               trailing tokens only; pos is local; layers: Default, UI, Cannon, Obs (LayerMask.NameToLayer)
 //   component = '+' TypeName { field '=' value }
 //               TypeName: simple name of a Component class in UnityEngine or Assembly-CSharp;
 //               +RectTransform turns the node's transform into a RectTransform.
 //               field: a field (any visibility, base classes too) or a settable property.
-//   value     = null | true | false | number | EnumMember | word | "text with \" and \\"
-//             | (x,y) | (x,y,z) | (x,y,z,w)          Vector2/3/4 by field type; Quaternion: Euler
-//             | #RRGGBB | #RRGGBBAA                   Color
+//   value     = true | false | number | EnumMember | word
+//             | (x,y) | (x,y,z)                      Vector2/3 by field type
+//             | #RRGGBBAA                             Color
 //             | @path | @"path with spaces" | @.     node of this prefab, relative to the root,
 //                                                     segments split by '/': GameObject, its
 //                                                     Transform, or its first component of the type
 //             | $Resources/path                       Resources.Load with the field's type
 //             | [value,value,...]                     List<T> or T[]
 //             | {field=value field=value}             a [Serializable] plain object
-//   Tokens split on spaces (values on ','), except inside "...", (...), [...], {...}.
+//   Tokens split on spaces (values on ','), except inside @"...", (...), [...], {...}.
 // All nodes and components are made first, then fields are set, so @references may point forward.
 // A bad line, unknown type, field, node or missing asset throws with file and line number.
 using System;
@@ -37,7 +36,7 @@ namespace UnityEngine
 {
     internal static class PrefabLoader
     {
-        static readonly string[] nodeAttrs = { "active=", "pos=", "rot=", "scale=", "layer=" };
+        static readonly string[] nodeAttrs = { "active=", "pos=", "layer=" };
         static Dictionary<string, List<Type>> componentTypes;
 
         internal static GameObject Load(string file, string shownName)
@@ -127,12 +126,9 @@ namespace UnityEngine
                 string value = token.Substring(token.IndexOf('=') + 1);
                 if (token.StartsWith("active=")) node.SetActive((bool)Value(value, typeof(bool), null));
                 else if (token.StartsWith("pos=")) t.localPosition = (Vector3)Value(value, typeof(Vector3), null);
-                else if (token.StartsWith("rot=")) t.localEulerAngles = (Vector3)Value(value, typeof(Vector3), null);
-                else if (token.StartsWith("scale=")) t.localScale = (Vector3)Value(value, typeof(Vector3), null);
                 else
                 {
-                    int layer;
-                    if (!int.TryParse(value, out layer)) layer = LayerMask.NameToLayer(value);
+                    int layer = LayerMask.NameToLayer(value);
                     if (layer < 0) throw Bad("unknown layer " + value);
                     node.layer = layer;
                 }
@@ -212,18 +208,13 @@ namespace UnityEngine
         static object Value(string s, Type type, GameObject root)
         {
             if (s.Length == 0) throw Bad("empty value");
-            if (s == "null")
-            {
-                if (type.IsValueType) throw Bad("null for " + type.Name);
-                return null;
-            }
-            if (type == typeof(string)) return Unquote(s);
+            if (type == typeof(string)) return s;
             switch (s[0])
             {
                 case '@':
                     return Reference(Unquote(s.Substring(1)), type, root);
                 case '$':
-                    Object asset = Resources.Load(Unquote(s.Substring(1)), type);
+                    Object asset = Resources.Load(s.Substring(1), type);
                     if (asset == null) throw Bad("no " + type.Name + " asset at " + s.Substring(1));
                     return asset;
                 case '[':
@@ -241,22 +232,19 @@ namespace UnityEngine
             if (type.IsEnum) return Enum.Parse(type, s);
             if (type == typeof(Color))
             {
-                if (s[0] != '#' || (s.Length != 7 && s.Length != 9)) throw Bad("expected #RRGGBB or #RRGGBBAA, got " + s);
+                if (s[0] != '#' || s.Length != 9) throw Bad("expected #RRGGBBAA, got " + s);
                 uint v = uint.Parse(s.Substring(1), NumberStyles.HexNumber);
-                if (s.Length == 7) v = (v << 8) | 0xFF;
                 return new Color((v >> 24) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
             }
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4) || type == typeof(Quaternion))
+            if (type == typeof(Vector2) || type == typeof(Vector3))
             {
-                int most = type == typeof(Vector2) ? 2 : type == typeof(Vector4) ? 4 : 3;
+                int most = type == typeof(Vector2) ? 2 : 3;
                 var parts = Split(Inner(s, ')'), ',');
                 if (s[0] != '(' || parts.Count < 2 || parts.Count > most) throw Bad("expected up to " + most + " numbers in (...), got " + s);
-                float[] v = new float[4];
+                float[] v = new float[3];
                 for (int k = 0; k < parts.Count; k++) v[k] = float.Parse(parts[k].text, CultureInfo.InvariantCulture);
                 if (type == typeof(Vector2)) return new Vector2(v[0], v[1]);
-                if (type == typeof(Vector3)) return new Vector3(v[0], v[1], v[2]);
-                if (type == typeof(Vector4)) return new Vector4(v[0], v[1], v[2], v[3]);
-                return Quaternion.Euler(v[0], v[1], v[2]);
+                return new Vector3(v[0], v[1], v[2]);
             }
             if (type.IsPrimitive) return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
             throw Bad("cannot read " + s + " as " + type.Name);
@@ -297,13 +285,7 @@ namespace UnityEngine
         static string Unquote(string s)
         {
             if (s.Length < 2 || s[0] != '"' || s[s.Length - 1] != '"') return s;
-            var sb = new System.Text.StringBuilder();
-            for (int i = 1; i < s.Length - 1; i++)
-            {
-                if (s[i] == '\\' && i + 1 < s.Length - 1) i++;
-                sb.Append(s[i]);
-            }
-            return sb.ToString();
+            return s.Substring(1, s.Length - 2);
         }
 
         // Splits on sep outside quotes and brackets; empty pieces between spaces are dropped.
@@ -319,8 +301,7 @@ namespace UnityEngine
                     char ch = s[i];
                     if (quoted)
                     {
-                        if (ch == '\\') i++;
-                        else if (ch == '"') quoted = false;
+                        if (ch == '"') quoted = false;
                         continue;
                     }
                     if (ch == '"') quoted = true;
