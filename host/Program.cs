@@ -170,12 +170,38 @@ public static class Program
             var button = Own<Button>(view).FirstOrDefault(b => b.interactable && Matches(PathIn(view.transform, b.transform), path));
             if (button != null)
             {
-                button.onClick.Invoke();
+                var mask = MaskOver(view, button.transform);
+                if (mask != null)
+                {
+                    Console.WriteLine("click stopped by " + PathIn(view.transform, mask));
+                    return;
+                }
+                // As the event system does, an exception in a click handler is logged and the run goes on.
+                try { button.onClick.Invoke(); }
+                catch (Exception e) { Debug.LogException(e); }
                 EngineLoop.Step();
                 return;
             }
         }
         Console.WriteLine("no active button: " + path);
+    }
+
+    /// <summary>
+    /// An active mask image (pic...Mask) of the view drawn after the button, which catches the touch
+    /// in the game; the button itself and its parents are left out.
+    /// </summary>
+    static Transform MaskOver(Canvas view, Transform button)
+    {
+        var order = Own<Transform>(view).ToList();
+        return Own<Image>(view).Select(i => i.transform).FirstOrDefault(t => t.name.StartsWith("pic") && t.name.EndsWith("Mask")
+            && t.GetComponent<Image>().enabled && order.IndexOf(t) > order.IndexOf(button) && !Above(t, button));
+    }
+
+    static bool Above(Transform parent, Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t == parent) return true;
+        return false;
     }
 
     static void Drag(string path, float dx)
@@ -207,7 +233,8 @@ public static class Program
         }
         var maps = EngineLoop.Roots().SelectMany(r => r.GetComponentsInChildren<MapItem>()).Select(m => m.name);
         var p = PlayerControl.Instance.transform.position;
-        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "world: player ({0:0.00}, {1:0.00}) maps [{2}]",
-            p.x, p.y, string.Join(", ", maps)));
+        var c = Camera.main.transform.position;
+        Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "world: player ({0:0.00}, {1:0.00}) camera ({2:0.00}, {3:0.00}) maps [{4}]",
+            p.x, p.y, c.x, c.y, string.Join(", ", maps)));
     }
 }

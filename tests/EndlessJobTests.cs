@@ -8,7 +8,7 @@ public class EndlessJobTests
     [Fact]
     public void AnEndlessRunScoresEachCannonEndsOnAWallAndKeepsTheBestScore()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(ToEndless, "show", "click btnPlay", "wait 2", Play.Taps(3), "show", Play.Taps(8),
                 "wait 8", "show", "click btnBack", "wait 1", "click Button3/picBg", "show"));
@@ -26,7 +26,7 @@ public class EndlessJobTests
     [Fact]
     public void DeathOpensTheReviveCountdownAndTooLittleGoldShowsATipThatClosesItself()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(11), "wait 2", "show", "click BtnGold", "show", "wait 1", "show"));
             Assert.Contains("[Vibrate]", output);
@@ -64,7 +64,7 @@ public class EndlessJobTests
     [Fact]
     public void ClosingTheCountdownEndsTheGameAtOnce()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(ToEndless, "click btnPlay", "wait 2", Play.Taps(11), "wait 2", "click BtnClose", "wait 1", "show"));
             Assert.Contains("[GameResult]", Play.Show(output, 1));

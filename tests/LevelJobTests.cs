@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The level map and normal levels, played through the start as a user types them.</summary>
@@ -39,7 +41,7 @@ public class LevelJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join("wait 1", Open, "click Item1/picBG", "wait 2", "show", Play.Taps(4), "show"));
+            var output = play.Run(Play.Join("wait 1", Open, "click btnGuide", "wait 2", "show", Play.Taps(4), "show"));
             var start = Play.Show(output, 1);
             Assert.Contains("[BattleUI]", start);
             Assert.Contains("lblGoldValue: 0", start);
@@ -48,6 +50,10 @@ public class LevelJobTests
             Assert.Contains("lblGoldValue: 1", flying);
             Assert.Contains("PicKey1/PicKeyHave/lbl: Key", flying);
             Assert.Contains("[SDK] event PickKey 1", output);
+            var world = Regex.Match(flying, @"player \(\S+ (\S+)\) camera \(\S+ (\S+)\)");
+            float player = float.Parse(world.Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.True(player > 3);
+            Assert.InRange(float.Parse(world.Groups[2].Value, CultureInfo.InvariantCulture), player, player + 1.5f);
         }
     }
 
@@ -56,7 +62,7 @@ public class LevelJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join("wait 1", Open, "click Item1/picBG", "wait 2", Play.Taps(6), "wait 3", "show", "click btnReward", "show"));
+            var output = play.Run(Play.Join("wait 1", Open, "click btnGuide", "wait 2", Play.Taps(6), "wait 3", "show", "click btnReward", "show"));
             var result = Play.Show(output, 1);
             Assert.Contains("[GameResult]", result);
             Assert.Contains("GroupNormalComplete/lbl: Complete!", result);
@@ -78,7 +84,7 @@ public class LevelJobTests
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join("wait 1", Open, "click Item1/picBG", "wait 2", Play.Taps(6), "wait 3", "click btnNext", "wait 2", "show"));
+            var output = play.Run(Play.Join("wait 1", Open, "click btnGuide", "wait 2", Play.Taps(6), "wait 3", "click btnNext", "wait 2", "show"));
             Assert.Contains("[SDK] event enterlevel 2", output);
             Assert.Contains("maps [1_start(Clone), 1_map2(Clone), 1_map3(Clone)]", Play.Show(output, 1));
             var again = Play.Show(play.Run("wait 1", Open, "show"), 1);

@@ -14,7 +14,7 @@ public class MenuJobTests
     [Fact]
     public void TheCharacterPageBuysWithGoldUnlocksByVideosAndEquips()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(Opened, "click Button1/picBg", "wait 1", "show", "click btnGold", "show",
                 "click btnVideo", "show", "click btnVideo", "wait 2", "click btnEquip", "wait 1", "show"));
@@ -41,7 +41,7 @@ public class MenuJobTests
     [Fact]
     public void TheCoinPageGivesGoldByVideoTheAddButtonOpensItAndCloseReturnsToTheMap()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(Opened, "click btnAdd", "wait 1", "show", "click BtnFree", "click Close", "wait 1", "show"));
             var coins = Play.Show(output, 1);
@@ -57,7 +57,7 @@ public class MenuJobTests
     [Fact]
     public void SoundAndMusicSettingsAreKeptAcrossRestarts()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(Opened, "click Setting", "show", "click BtnSound", "click BtnMusic", "show", "click PicClose", "wait 1", "show"));
             Assert.Contains("BtnSound/Open/lbl: On", Play.Show(output, 1));
@@ -74,7 +74,7 @@ public class MenuJobTests
     [Fact]
     public void AfterSomeGamesTheMapShowsTheChestWhoseVideoPaysGoldAndInterstitialsFollowTheDefaultFrequency()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(Opened, Level1, Level1, Level1, "show", Level1, "show",
                 "click Map/Box", "wait 1", "show", "click BtnAD", "wait 1", "show"));
@@ -105,7 +105,7 @@ public class MenuJobTests
         try
         {
             server.StandardOutput.ReadLine();
-            using (var play = new Play())
+            using (var play = Play.AfterGuide())
             {
                 play.Env["GAME_WEB_BASE"] = "http://127.0.0.1:" + port;
                 var output = play.Run(Play.Join(Opened, Level1));
@@ -123,7 +123,7 @@ public class MenuJobTests
     [Fact]
     public void WithoutTheServerStartUpLogsTheRequestErrorAndGoesOn()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             var output = play.Run(Play.Join(Opened, Level1));
             Assert.Contains("[Log] Cannot connect", output);
@@ -149,7 +149,7 @@ public class MenuJobTests
     [Fact]
     public void TextsFollowTheSystemLanguage()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             play.Env["GAME_SYSTEM_LANGUAGE"] = "Chinese";
             var output = play.Run(Play.Join(Opened, "click Button1/picBg", "wait 1", "click btnGold", "show"));
@@ -163,7 +163,7 @@ public class MenuJobTests
     [Fact]
     public void FirstTimeEventsAreLoggedOnceAcrossRestarts()
     {
-        using (var play = new Play())
+        using (var play = Play.AfterGuide())
         {
             Assert.Contains("[SDK] event enterlevel_First_Level 1", play.Run(Play.Join(Opened, Level1)));
             var again = play.Run(Play.Join(Opened, Level1));

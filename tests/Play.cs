@@ -12,6 +12,14 @@ public sealed class Play : IDisposable
     public readonly string PrefsDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Env = new Dictionary<string, string> { ["GAME_SEED"] = "7" };
 
+    /// <summary>A player who has been through the new-user guide, so its mask no longer covers the main screen.</summary>
+    public static Play AfterGuide()
+    {
+        var play = new Play();
+        play.Preset("{\"NewUserGuide\":0}");
+        return play;
+    }
+
     public string Run(params string[] commands)
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "host.dll"))
