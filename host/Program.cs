@@ -193,8 +193,9 @@ public static class Program
     static Transform MaskOver(Canvas view, Transform button)
     {
         var order = Own<Transform>(view).ToList();
-        return Own<Image>(view).Select(i => i.transform).FirstOrDefault(t => t.name.StartsWith("pic") && t.name.EndsWith("Mask")
-            && t.GetComponent<Image>().enabled && order.IndexOf(t) > order.IndexOf(button) && !Above(t, button));
+        int after = order.IndexOf(button);
+        return Own<Image>(view).Where(i => i.enabled).Select(i => i.transform).FirstOrDefault(t => t.name.StartsWith("pic")
+            && t.name.EndsWith("Mask") && order.IndexOf(t) > after && !Above(t, button));
     }
 
     static bool Above(Transform parent, Transform t)
