@@ -76,9 +76,10 @@ public class DownloadGameConfig : SingleBase<DownloadGameConfig>
                         for (int i = 0; i < gameConfigLength; i++)
                         {
                             int minLevel = gameConfigData.InsertConfig[i * (2 + 1)];
-                            // -1 stands for no bound and maps to int.MaxValue, at either end.
+                            // -1 stands for no bound: int.MinValue as the lower end, int.MaxValue
+                            // as the upper.
                             if (minLevel == -1)
-                                minLevel = int.MaxValue;
+                                minLevel = int.MinValue;
                             int maxLevel = gameConfigData.InsertConfig[i * (2 + 1) + 1];
                             if (maxLevel == -1)
                                 maxLevel = int.MaxValue;

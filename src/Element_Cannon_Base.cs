@@ -82,9 +82,11 @@ public class Element_Cannon_Base : ElementBase
         tween.PlayForward();
         SingleBase<SoundManager>.getInstance.PlaySound(SoundName.EnterCannon);
         SingletonMono<PlayerControl>.Instance.EnterCannot(this);
-        // Set after the player is attached. Resetting enterTime restarts the 5-second watch.
+        // Set after the player is attached. Resetting enterTime restarts the 5-second watch, and
+        // delay the half-second wait before scanning.
         isEnter = true;
         enterTime = 0;
+        delay = 0;
     }
     /// <summary>
     /// 退出炮弹

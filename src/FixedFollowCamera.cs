@@ -49,10 +49,10 @@ public class FixedFollowCamera : MonoBehaviour
             return;
         if (shake > 0)
         {
-            // While shaking, following stops and each frame jitters by up to shakeAmount. The
-            // timer drops by deltaTime times decreaseFactor, so DoShake(0.1) lasts 0.1 s at factor
-            // 1.
-            transform.localPosition = transform.position + Random.insideUnitSphere * shakeAmount;
+            // While shaking, following stops and each frame jitters by up to shakeAmount around
+            // the last followed position. The timer drops by deltaTime times decreaseFactor, so
+            // DoShake(0.1) lasts 0.1 s at factor 1.
+            transform.localPosition = oldPosition + Random.insideUnitSphere * shakeAmount;
             shake -= Time.deltaTime * decreaseFactor;
         }
         else
@@ -130,6 +130,7 @@ public class FixedFollowCamera : MonoBehaviour
         tweenColor.PlayForward();
         yield return new WaitForSeconds(tweenColor.delay + tweenColor.duration);
         tweenColor.PlayReverse();
+        yield return new WaitForSeconds(tweenColor.delay + tweenColor.duration);
 
         bg.gameObject.SetActive(false);
         if (callback != null)

@@ -214,12 +214,12 @@ public class GameApp:SingletonMono<GameApp>
         {
             // Stores the time the app went to the background.
             OffLineTime = GameTool.GetTime();
+            isStart = false;
         }
         else
         {
             if (!isStart)
             {
-                isStart = false;
                 CheckOffLineReward();
             }
         }

@@ -76,6 +76,7 @@ public class GameResult : UIBase
         // values[0] must be the finished level's data. It must be NormalLevelData or
         // EndlessLevelData to match the current LevelType, or the casts below give null.
         levelData = (LevelDataBase)values[0];
+        isPaid = false;
 
         animator.Play("Open");
 
@@ -178,7 +179,8 @@ public class GameResult : UIBase
 
     void OnBtnBackClick()
     {
-        // Collected gold is paid on leaving; false leaves out the ad bonus.
+        // Collected gold is paid on leaving, unless the video already paid it; false leaves out
+        // the ad bonus.
         DoReward(false);
         UIManager.getInstance.Close<GameResult>(BackClose);
     }
@@ -205,8 +207,14 @@ public class GameResult : UIBase
         UIManager.getInstance.Close<GameResult>(AgeanClose);
     }
     double RewardGold;
+    bool isPaid;
     void DoReward(bool isReward)
     {
+        if (isPaid)
+        {
+            return;
+        }
+        isPaid = true;
         var gold = levelData.TriggerGoldCount;
 
         if (isReward)

@@ -213,20 +213,24 @@ public static class GameTool
                 yield break;
             }
 
-            IsServerTimeDownload = true;
-            // The body after its first two characters is read as a millisecond count.
+            // The body after its first two characters is read as a millisecond count since
+            // 1970 UTC.
             string timestr = www.text.Substring(2);
 
             DateTime dt = DateTime.MinValue;
-            dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddMilliseconds(Convert.ToDouble(timestr));
-            DateTime OldTime = dt.AddHours(-8);
+            dt = new DateTime(1970, 1, 1).AddMilliseconds(Convert.ToDouble(timestr));
+            DateTime OldTime = dt;
             var UtcTime = DateTime.UtcNow;
             var localTime = DateTime.Now;
-            // Subtracting UTC minus local adds the device's local offset to the adjusted time.
+            // Subtracting UTC minus local adds the device's local offset to the server's UTC time,
+            // so ServerTime is on the DateTime.Now scale that GetTime falls back to.
             TimeSpan LocalDiffUtcTime = UtcTime - localTime;
             ServerTime = OldTime - LocalDiffUtcTime;
             // Stores the game time at the fetch so GetTime can add what has elapsed since.
             GameTimerScend = GameApp.GameTime;
+            // Set only once the body has been read, so a body that is no number leaves GetTime on
+            // the device clock.
+            IsServerTimeDownload = true;
             GameApp.SetVersionTime(ServerTime);
         }
     }

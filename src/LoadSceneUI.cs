@@ -49,6 +49,10 @@ public class LoadSceneUI : UIBase
         nowProgress = 0;
         allProgress = 0;
         Proportion = 0;
+        if (loadTask != null)
+        {
+            loadTask.Stop();
+        }
         loadTask = TaskManager.CreateTask(YieldLoad());
     }
 

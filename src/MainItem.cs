@@ -49,7 +49,7 @@ public class MainItem : UIBase
             SetActive(picLock1.gameObject, true);
             SetActive(picDian.gameObject, true);
             animator.Play("LevelUnlock");
-            TaskManager.CreateTask(YieldCloseTween(), true);
+            TaskManager.CreateTask(YieldCloseTween(levelItemData.DataTemp.ID), true);
         }
         else
         {
@@ -58,13 +58,13 @@ public class MainItem : UIBase
             SetActive(picDian.gameObject, false);
         }
     }
-    IEnumerator YieldCloseTween()
+    IEnumerator YieldCloseTween(int levelId)
     {
         yield return new WaitForSeconds(0.93f);
         // picDian stays visible; only the extra background and lock are hidden.
         SetActive(picBg1.gameObject,false);
         SetActive(picLock1.gameObject,false);
-        DataModuleManger.LevelDataModule.listNewUnlock.Remove(levelItemData.DataTemp.ID);
+        DataModuleManger.LevelDataModule.listNewUnlock.Remove(levelId);
     }
 
     private void SetActive(GameObject obj,bool isActive)

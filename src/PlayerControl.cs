@@ -201,8 +201,8 @@ public class PlayerControl : SingletonMono<PlayerControl>
     {
 
         // Inside a FixedAuto cannon a tap does nothing. Other cannons handle the launch through
-        // OnExit. With no cannon, even while already flying, ExitCannot runs, and lastCannon
-        // becomes null.
+        // OnExit. With no cannon, ExitCannot launches from the start position; a tap while
+        // already flying does nothing, so lastCannon stays the cannon left last.
         if (currCannon != null)
         {
             if (currCannon.cannonType != CannonType.FixedAuto)
@@ -210,7 +210,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
                 currCannon.OnExit();
             }
         }
-        else
+        else if (!isMove)
         {
             ExitCannot();
         }

@@ -79,7 +79,7 @@ public class PopupBoxYesUI : PopupBoxUIBase
             picIcon.sprite = popupBoxData.icon;
         }
         // The handler captures this dialog's data, then closes through the manager, which also
-        // closes the root.
+        // closes the root; a queued dialog that Close showed opens the root again.
         GameTool.SetBtnFunc(btnYes, delegate
         {
             if (popupBoxData.btnYesEvent != null)
@@ -87,16 +87,22 @@ public class PopupBoxYesUI : PopupBoxUIBase
                 popupBoxData.btnYesEvent();
             }
             PopupBoxManager.Close(PopupBoxType.Yes);
+            if (isShowing)
+            {
+                SingleBase<UIManager>.getInstance.Open<PopupBoxRoot>();
+            }
         });
     }
 
     protected override void Close(float time)
     {
-        // Cleared so that a later Open shows at once when nothing is queued.
+        // Cleared so that a later Open shows at once when nothing is queued. A queued dialog is
+        // shown in place of closing.
         isShowing = false;
         if (listQueue.Count > 0)
         {
             Show();
+            return;
         }
         base.Close(time);
     }

@@ -18,6 +18,8 @@ public class UIBase : MonoBase
 
     public System.Action CloseCallBack;
 
+    private TaskManager.TaskState closeTask;
+
     public string ViewName => viewName;
 
     protected override void Awake()
@@ -61,15 +63,19 @@ public class UIBase : MonoBase
 
     protected virtual void Close(float time)
     {
-        TaskManager.CreateTask(YildClose(time));
+        closeTask = TaskManager.CreateTask(YildClose(time));
     }
 
     public void Show(bool isShow, float time = 0f, params object[] value)
     {
         // Activation comes before Open, so OnActive runs before Open. Hiding is deferred through
-        // Close instead of being immediate.
+        // Close instead of being immediate, and showing again stops a close still pending.
         if (isShow)
         {
+            if (closeTask != null)
+            {
+                closeTask.Stop();
+            }
             base.gameObject.SetActive(isShow);
             Open(value);
         }

@@ -32,7 +32,7 @@ public class UMengSdk : MonoBehaviour
         {
             using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                 
                 // An empty value uses the one-argument Java call.
                 if(value == "")

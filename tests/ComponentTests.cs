@@ -229,7 +229,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void NewViewsStackFiftyAboveTheTopActiveViewAndTheTopViewKeepsItsOrder()
+    public void NewViewsStackFiftyAboveTheTopActiveViewTheTopViewKeepsItsOrderAndReopeningDropsAPendingClose()
     {
         InProcess.Init();
         var ui = new UIManager();
@@ -246,6 +246,11 @@ public class ComponentTests
         setting.isMaxLayer = true;
         ui.Open<Setting>();
         Assert.Equal(9999, setting.Canvas.sortingOrder);
+        bool closed = false;
+        ui.Close<PopupBoxRoot>(() => closed = true);
+        ui.Open<PopupBoxRoot>();
+        InProcess.Frames(2);
+        Assert.Equal((true, false), (root.gameObject.activeSelf, closed));
         Object.Destroy(root.gameObject);
         Object.Destroy(setting.gameObject);
     }

@@ -1,7 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>The game inside the test process: a fresh PlayerPrefs folder and the data modules, made once.</summary>
@@ -40,6 +44,29 @@ public static class InProcess
 
     public static FieldInfo Field(Type type, string name) =>
         type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+
+    /// <summary>A loopback server that answers each request with the next body; GAME_WEB_BASE points the game at it.</summary>
+    public static HttpListener Serve(params string[] bodies)
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string web = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        var server = new HttpListener();
+        server.Prefixes.Add(web);
+        server.Start();
+        Task.Run(() =>
+        {
+            foreach (string body in bodies)
+            {
+                HttpListenerContext context = server.GetContext();
+                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("GAME_WEB_BASE", web);
+        return server;
+    }
 
     public static Sprite Sprite(string name) => Resources.Load<Sprite>("Texture/Effect/" + name);
 }

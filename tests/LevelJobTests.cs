@@ -58,11 +58,11 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void FinishingALevelShowsTheResultAndUnlocksTheNextLevelAndTheVideoPaysTheBonus()
+    public void FinishingALevelShowsTheResultAndUnlocksTheNextLevelAndTheVideoPaysTheBonusOnce()
     {
         using (var play = new Play())
         {
-            var output = play.Run(Play.Join("wait 1", Open, "click btnGuide", "wait 2", Play.Taps(6), "wait 3", "show", "click btnReward", "show"));
+            var output = play.Run(Play.Join("wait 1", Open, "click btnGuide", "wait 2", Play.Taps(6), "wait 3", "show", "click btnReward", "show", "click btnBack", "wait 1"));
             var result = Play.Show(output, 1);
             Assert.Contains("[GameResult]", result);
             Assert.Contains("GroupNormalComplete/lbl: Complete!", result);
@@ -95,19 +95,21 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void ALevelEndingOnAWallFailsAndOffersAgain()
+    public void ALevelEndingOnAWallRevivesInTheCannonLeftLastThenFailsAndOffersAgain()
     {
         using (var play = new Play())
         {
             play.Preset("{\"CurrLevel\":10,\"LevelState_10\":1,\"NewUserGuide\":0}");
-            var output = play.Run(Play.Join("wait 1", Open, "click Item2/picBG", "wait 2", Play.Taps(6), "wait 2", "click BtnClose", "wait 1", "show", "click btnAgain", "wait 2", "show"));
+            var output = play.Run(Play.Join("wait 1", Open, "click Item2/picBG", "wait 2", Play.Taps(5), "tap", "wait 0.05", "tap", "wait 2",
+                "click BtnAD", "wait 1", "show", Play.Taps(1), "wait 2", "click BtnClose", "wait 1", "show", "click btnAgain", "wait 2", "show"));
             Assert.Contains("[SDK] event DieLevel 10", output);
-            var result = Play.Show(output, 1);
+            Assert.Contains("player (0.00, 6.30)", Play.Show(output, 1));
+            var result = Play.Show(output, 2);
             Assert.Contains("GroupNormalFail", result);
             Assert.Contains("button btnAgain", result);
             Assert.DoesNotContain("button btnNext", result);
             Assert.Contains("[SDK] event FaildRetry 10", output);
-            Assert.Contains("[BattleUI]", Play.Show(output, 2));
+            Assert.Contains("[BattleUI]", Play.Show(output, 3));
         }
     }
 

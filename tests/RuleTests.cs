@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
+using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using LocalModels.Bean;
 using UnityEngine;
 using UnityEngine.UI;
@@ -203,22 +201,9 @@ public class RuleTests
         InProcess.Init();
         var saved = (GameConfig.IsInsertVideoOpen, GameConfig.InsertOpenNum, GameConfig.DicInsertVideoConfig);
         GameConfig.DicInsertVideoConfig = new Dictionary<int[], int> { { new[] { 0, 3 }, 5 } };
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        string web = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        var server = new HttpListener();
-        server.Prefixes.Add(web);
-        server.Start();
-        Task.Run(() =>
-        {
-            HttpListenerContext context = server.GetContext();
-            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"versionConfigs\":[" +
-                "{\"version\":\"0.9\",\"data\":{\"IsInsertVideoOpen\":1,\"InsertOpenNum\":9,\"InsertConfig\":[]}}," +
-                "{\"version\":\"1.0\",\"data\":{\"IsInsertVideoOpen\":0,\"InsertOpenNum\":4,\"InsertConfig\":[1,10,30,-1,-1,50,7]}}]}"));
-            context.Response.Close();
-        });
-        Environment.SetEnvironmentVariable("GAME_WEB_BASE", web);
+        HttpListener server = InProcess.Serve("{\"versionConfigs\":[" +
+            "{\"version\":\"0.9\",\"data\":{\"IsInsertVideoOpen\":1,\"InsertOpenNum\":9,\"InsertConfig\":[]}}," +
+            "{\"version\":\"1.0\",\"data\":{\"IsInsertVideoOpen\":0,\"InsertOpenNum\":4,\"InsertConfig\":[1,10,30,-1,-1,50,7]}}]}");
         GameApp app = GameApp.Instance;
         app.enabled = false;
         try
@@ -235,7 +220,7 @@ public class RuleTests
             });
             Assert.DoesNotContain("Exception", printed);
             Assert.Equal((false, 4), (GameConfig.IsInsertVideoOpen, GameConfig.InsertOpenNum));
-            Assert.Equal(new[] { "1-10:30", int.MaxValue + "-" + int.MaxValue + ":50" },
+            Assert.Equal(new[] { "1-10:30", int.MinValue + "-" + int.MaxValue + ":50" },
                 GameConfig.DicInsertVideoConfig.Select(kv => kv.Key[0] + "-" + kv.Key[1] + ":" + kv.Value));
         }
         finally
@@ -245,5 +230,92 @@ public class RuleTests
             UnityEngine.Object.Destroy(app.gameObject);
             (GameConfig.IsInsertVideoOpen, GameConfig.InsertOpenNum, GameConfig.DicInsertVideoConfig) = saved;
         }
+    }
+
+    static long DeviceClock() => (DateTime.Now.Ticks - 621355968000000000) / 10000000;
+
+    [Fact]
+    public void ServerTimeIsReadOnTheDeviceClockScaleAndABodyThatIsNoNumberLeavesTheDeviceClock()
+    {
+        InProcess.Init();
+        var downloaded = typeof(GameTool).GetField("IsServerTimeDownload", BindingFlags.Static | BindingFlags.NonPublic);
+        HttpListener server = InProcess.Serve("0=noon", "0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            GameTool.GetServetTime();
+            for (int i = 0; i < 500 && !log.ToString().Contains("FormatException"); i++)
+            {
+                InProcess.Frames(1);
+                Thread.Sleep(10);
+            }
+            Assert.Contains("FormatException", log.ToString());
+            Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
+
+            GameTool.GetServetTime();
+            for (int i = 0; i < 500 && !(bool)downloaded.GetValue(null); i++)
+            {
+                InProcess.Frames(1);
+                Thread.Sleep(10);
+            }
+            Assert.True((bool)downloaded.GetValue(null));
+            Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("GAME_WEB_BASE", null);
+            server.Close();
+            downloaded.SetValue(null, false);
+        }
+    }
+
+    [Fact]
+    public void AResumeAfterAPauseRefreshesTheLastLoginTime()
+    {
+        InProcess.Init();
+        GameApp app = GameApp.Instance;
+        app.enabled = false;
+        MethodInfo pause = typeof(GameApp).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.NonPublic);
+        try
+        {
+            GameApp.GetVersionTime();
+            PlayerPrefsTools.SetData("LastLoginTimeKey", (double)0);
+            pause.Invoke(app, new object[] { true });
+            Assert.Equal(0, GameApp.LastLoginTime);
+            pause.Invoke(app, new object[] { false });
+            Assert.InRange(GameApp.LastLoginTime, DeviceClock() - 5, DeviceClock());
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(app.gameObject);
+        }
+    }
+
+    [Fact]
+    public void QueuedRewardPopupsShowOneAfterAnotherAndTheLastYesClosesThem()
+    {
+        InProcess.Init();
+        PopupBoxData Reward(string info) => new PopupBoxData
+        {
+            PopupBoxType = PopupBoxType.Yes, info = info, icon = PlayerInfo.getInstance.GetItemIcon(ItemType.Gold),
+        };
+        PopupBoxManager.Show(Reward("first"));
+        PopupBoxManager.Show(Reward("second"));
+        PopupBoxYesUI yes = SingleBase<UIManager>.getInstance.GetView<PopupBoxYesUI>();
+        Text info = yes.transform.Find("lblInfo").GetComponent<Text>();
+        Button button = yes.transform.Find("btnYes").GetComponent<Button>();
+        Assert.Equal(("first", true), (info.text, yes.gameObject.activeInHierarchy));
+
+        button.onClick.Invoke();
+        InProcess.Frames(2);
+        Assert.Equal(("second", true), (info.text, yes.gameObject.activeInHierarchy));
+
+        button.onClick.Invoke();
+        InProcess.Frames(2);
+        Assert.False(yes.gameObject.activeSelf);
+        Assert.False(SingleBase<UIManager>.getInstance.GetView<PopupBoxRoot>().gameObject.activeSelf);
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the game's remote config server and the time server, on loopback only:
 //   GET .../GameConfig               -> config.json kept beside this program (the VersionData
 //                                        shape DownloadGameConfig parses, an entry for version 1.0)
-//   GET /cgi-bin/gts/time5a.pr?a=1    -> "0=" + milliseconds since 1970 on the UTC+8 clock (the
-//                                        game drops the first two characters and takes 8 hours off)
+//   GET /cgi-bin/gts/time5a.pr?a=1    -> "0=" + milliseconds since 1970 UTC (the game drops the
+//                                        first two characters)
 // Anything else: 404. Leaves out every other service of those servers, HTTPS and real hosts.
 // Run: dotnet run --project stubs/WebServer -- 8085, then start the game with
 // GAME_WEB_BASE=http://127.0.0.1:8085 so its requests come here.
@@ -29,7 +29,7 @@ while (true)
     }
     else if (path == "/cgi-bin/gts/time5a.pr")
     {
-        body = "0=" + DateTimeOffset.UtcNow.AddHours(8).ToUnixTimeMilliseconds();
+        body = "0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
     }
     byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
     context.Response.StatusCode = body == null ? 404 : 200;
