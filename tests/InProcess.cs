@@ -32,6 +32,16 @@ public static class InProcess
         for (int i = 0; i < count; i++) EngineLoop.Step();
     }
 
+    /// <summary>Frames, with a pause for the network between them, until done holds (five seconds at most).</summary>
+    public static void FramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            Frames(1);
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+
     public static string Printed(Action action)
     {
         TextWriter old = Console.Out;

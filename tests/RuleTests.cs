@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Threading;
 using LocalModels.Bean;
 using UnityEngine;
 using UnityEngine.UI;
@@ -211,11 +210,7 @@ public class RuleTests
             DownloadGameConfig.getInstance.DownloadConfig();
             string printed = InProcess.Printed(() =>
             {
-                for (int i = 0; i < 500 && GameConfig.InsertOpenNum != 4; i++)
-                {
-                    InProcess.Frames(1);
-                    Thread.Sleep(10);
-                }
+                InProcess.FramesUntil(() => GameConfig.InsertOpenNum == 4);
                 InProcess.Frames(1);
             });
             Assert.DoesNotContain("Exception", printed);
@@ -246,20 +241,12 @@ public class RuleTests
         try
         {
             GameTool.GetServetTime();
-            for (int i = 0; i < 500 && !log.ToString().Contains("FormatException"); i++)
-            {
-                InProcess.Frames(1);
-                Thread.Sleep(10);
-            }
+            InProcess.FramesUntil(() => log.ToString().Contains("FormatException"));
             Assert.Contains("FormatException", log.ToString());
             Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
 
             GameTool.GetServetTime();
-            for (int i = 0; i < 500 && !(bool)downloaded.GetValue(null); i++)
-            {
-                InProcess.Frames(1);
-                Thread.Sleep(10);
-            }
+            InProcess.FramesUntil(() => (bool)downloaded.GetValue(null));
             Assert.True((bool)downloaded.GetValue(null));
             Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
         }
