@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class Box : UIBase
 {
     Text lblRewardGold;
-    Button btnVido;
+    Button btnVideo;
     Button btnClose;
     Image picCloseMask;
 
@@ -19,8 +19,8 @@ public class Box : UIBase
 
         lblRewardGold = GetChildElement<Transform>("PicGold").FindObj<Text>("Text");
 
-        btnVido = GameTool.SetBtnFunc(GetChildElement<Button>("BtnAD"), OnBtnVideoClick);
-        btnClose = GameTool.SetBtnFunc(GetChildElement<Button>("PicClose"), OnBtnClioseClick);
+        btnVideo = GameTool.SetBtnFunc(GetChildElement<Button>("BtnAD"), OnBtnVideoClick);
+        btnClose = GameTool.SetBtnFunc(GetChildElement<Button>("PicClose"), OnBtnCloseClick);
         picCloseMask = GetChildElement<Image>("picCloseMask");
         animator = GetComponent<Animator>();
     }
@@ -35,7 +35,7 @@ public class Box : UIBase
         double gold = PlayerInfo.getInstance.BoxRewardMultiple * 100;
         lblRewardGold.text = "+" + gold.GoldToString();
 
-        btnVido.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.BoxReward));
+        btnVideo.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.BoxReward));
     }
 
     void OnBtnVideoClick()
@@ -43,7 +43,7 @@ public class Box : UIBase
         SDKManager.ShowVideo(ADTrigger.BoxReward, DoReward);
     }
 
-    void OnBtnClioseClick()
+    void OnBtnCloseClick()
     {
         UIManager.getInstance.Close<Box>();
     }

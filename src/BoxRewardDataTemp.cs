@@ -78,7 +78,7 @@ public class BoxRewardDataTemp:DataItemBase
                 if (actorDataItem==null||actorDataItem.IsUnlock)
                 {
                     // This overwrites num, so Num reports the gold amount from here on.
-                    num = GameConfig.SkinDefualtGoldValue;
+                    num = GameConfig.SkinDefaultGoldValue;
                     return ItemType.Gold;
                 }
                 else

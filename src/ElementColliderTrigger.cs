@@ -22,7 +22,7 @@ public class ElementColliderTrigger : MonoBase
                     SingleBase<PlayerInfo>.getInstance.OnDie();
                     break;
                 case ElementType.Cannon:
-                    OnEnterCannot(temp);
+                    OnEnterCannon(temp);
                     break;
                 case ElementType.Wall:
                     SingleBase<PlayerInfo>.getInstance.OnDie();
@@ -48,7 +48,7 @@ public class ElementColliderTrigger : MonoBase
     /// A contact with the cannon held as lastCannon is ignored, so it does not re-enter that
     /// cannon.
     /// </summary>
-    private void OnEnterCannot(ElementBase element)
+    private void OnEnterCannon(ElementBase element)
     {
         // An element typed Cannon must carry Element_Cannon_Base. The result of the cast is used
         // unchecked.

@@ -81,7 +81,7 @@ public class Element_Cannon_Base : ElementBase
         tween.ResetToBeginning();
         tween.PlayForward();
         SingleBase<SoundManager>.getInstance.PlaySound(SoundName.EnterCannon);
-        SingletonMono<PlayerControl>.Instance.EnterCannot(this);
+        SingletonMono<PlayerControl>.Instance.EnterCannon(this);
         // Set after the player is attached. Resetting enterTime restarts the 5-second watch, and
         // delay the half-second wait before scanning.
         isEnter = true;
@@ -97,7 +97,7 @@ public class Element_Cannon_Base : ElementBase
         isEnter = false;
         tween.ResetToBeginning();
         tween.PlayReverse();
-        SingletonMono<PlayerControl>.Instance.ExitCannot();
+        SingletonMono<PlayerControl>.Instance.ExitCannon();
         SingleBase<SoundManager>.getInstance.PlaySound(SoundName.Launch);
     }
     public override void OnPlayerRestart()

@@ -7,7 +7,7 @@ using UnityEngine;
 public class EndlessLevelData : LevelDataBase
 {
     float playerPosY;
-    int loadMapIndx;
+    int loadMapIndex;
     EndlessLevelItemData endlessLevelData;
     double score;
     public double Score { get => score;
@@ -49,7 +49,7 @@ public class EndlessLevelData : LevelDataBase
         Score = 0;
         playerPosY = 0;
         mapMaxPosY = 0;
-        loadMapIndx = 0;
+        loadMapIndex = 0;
         triggerGoldCount = 0;
         // The integer Random.Range excludes its maximum, so the +1 picks from 1 to Count. This
         // assumes the group ids run from 1 to Count.
@@ -92,8 +92,8 @@ public class EndlessLevelData : LevelDataBase
     /// </summary>
     protected override void LoadMap(int index)
     {
-        loadMapIndx = index;
-        var template = listPreMap[loadMapIndx % listPreMap.Count];
+        loadMapIndex = index;
+        var template = listPreMap[loadMapIndex % listPreMap.Count];
         var config = PoolManager.Spawn<MapItem>(template.mapID, "Rush_map/", Vector3.zero, SingletonMono<MapControl>.Instance.transform);
         GameTool.InitTrans(config.transform);
         config.Init(colorGroupDataItem, template.groupId, template.levelId,false);
@@ -114,7 +114,7 @@ public class EndlessLevelData : LevelDataBase
         // map is despawned once the player is 5 units above its base.
         if (mapMaxPosY - playerPosY <= 5)
         {
-            LoadMap(loadMapIndx + 1);
+            LoadMap(loadMapIndex + 1);
         }
         if (playerPosY - listMap[0].transform.position.y >= 5)
         {

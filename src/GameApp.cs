@@ -79,7 +79,7 @@ public class GameApp:SingletonMono<GameApp>
         }
         
         SDKManager.LogEvent("entergametotal", "", false);
-        GameTool.GetServetTime();
+        GameTool.GetServerTime();
         NormalFont = fontText.font;
         //初始化基础语言包&适配系统语言
         LanguageManager.SetNormalLanguage();

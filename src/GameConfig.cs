@@ -82,15 +82,15 @@ public static class GameConfig
     };
 
     public const int ShortageOfGold = 1056;
-    public const int NoVido = 1057;
+    public const int NoVideo = 1057;
     public const int BoxRewardVideoTotal = 2;
     /// <summary>
     /// Gold given instead of a chest skin when the chosen skin is missing or already unlocked.
     /// </summary>
-    public const int SkinDefualtGoldValue = 1000;
+    public const int SkinDefaultGoldValue = 1000;
 
     //游戏重试需要金币
-    public static List<double> ListRestarGoldCost = new List<double>()
+    public static List<double> ListRestartGoldCost = new List<double>()
     {
         200,
         500,

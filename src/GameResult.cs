@@ -82,10 +82,10 @@ public class GameResult : UIBase
 
         btnReward.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.GameResult));
 
-        OnRefesh();
+        OnRefresh();
     }
 
-    void OnRefesh()
+    void OnRefresh()
     {
         var isNormal = GameManager.Instance.LevelType == LevelType.Normal;
 
@@ -204,7 +204,7 @@ public class GameResult : UIBase
     void OnBtnAgainClick()
     {
         DoReward(false);
-        UIManager.getInstance.Close<GameResult>(AgeanClose);
+        UIManager.getInstance.Close<GameResult>(AgainClose);
     }
     double RewardGold;
     bool isPaid;
@@ -265,7 +265,7 @@ public class GameResult : UIBase
         CheckBoxReward(action);
     }
 
-    void AgeanClose()
+    void AgainClose()
     {
         System.Action action = () => {
 

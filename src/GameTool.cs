@@ -24,7 +24,7 @@ public static class GameTool
     /// The module is fetched on first use and cached. A missing id or empty data returns the config
     /// warning text, and an unhandled language returns an empty string.
     /// </summary>
-    public static string ToLangeuage(this int languageID)
+    public static string ToLanguage(this int languageID)
     {
         if (languageDataModule == null)
         {
@@ -193,12 +193,12 @@ public static class GameTool
         return systemTime;
     }
 
-    public static void GetServetTime()
+    public static void GetServerTime()
     {
-        TaskManager.CreateTask(GetSeverTime(), true);
+        TaskManager.CreateTask(YieldGetServerTime(), true);
     }
 
-    static IEnumerator GetSeverTime()
+    static IEnumerator YieldGetServerTime()
     {
         string url = "https://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
 
@@ -258,9 +258,9 @@ public static class GameTool
     /// <summary>
     /// 把世界坐标转换成ui坐标
     /// </summary>
-    public static Vector2 WorldToUI(this Vector3 woldPos, RectTransform uiParent)
+    public static Vector2 WorldToUI(this Vector3 worldPos, RectTransform uiParent)
     {
-        Vector3 point = Camera.main.WorldToScreenPoint(woldPos);
+        Vector3 point = Camera.main.WorldToScreenPoint(worldPos);
         Vector2 retPoint = new Vector2();
         RectTransformUtility.ScreenPointToLocalPointInRectangle(uiParent, point, SingleBase<UIManager>.getInstance.UiCamera, out retPoint);
         return retPoint;

@@ -33,7 +33,7 @@ public class LanguageText : MonoBase
         // language.
         if(languageId > 0 && LblText != null)
         {
-            LblText.text = languageId.ToLangeuage();
+            LblText.text = languageId.ToLanguage();
             var font = listFontSize.Find(x => x.LanguageType == LanguageManager.NowLanguage);
             if(font != null)
             {

@@ -78,10 +78,10 @@ public class MainItem : UIBase
         SingleBase<PlayerInfo>.getInstance.SelectLevelId = levelItemData.DataTemp.ID;
         SingleBase<UIManager>.getInstance.GetView<Main>().ShowStartMask();
 
-        TaskManager.CreateTask(YIeldGameing(), true);
+        TaskManager.CreateTask(YieldGameing(), true);
     }
 
-    IEnumerator YIeldGameing()
+    IEnumerator YieldGameing()
     {
         yield return new WaitForSeconds(0.5f);
         SingletonMono<GameManager>.Instance.ChangeState(GameState.Gameing);

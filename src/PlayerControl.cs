@@ -61,7 +61,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
 
     private int restartCount; //复活次数
     private bool isStartGame;
-    private bool isActroShowEnd;      //是否玩家角色入场动画显示完毕
+    private bool isActorShowEnd;      //是否玩家角色入场动画显示完毕
     #region 方向控制
     private Element_Cannon_Base currCannon;
     [HideInInspector]
@@ -76,14 +76,14 @@ public class PlayerControl : SingletonMono<PlayerControl>
         isAutoPlay = false;
 
         // Update ignores movement and input until the ActorShow callback sets this to true.
-        isActroShowEnd = false;
+        isActorShowEnd = false;
         isStartGame = true;
 
         FollowCamera.isStartGame = true;
         PlayerInit();
         OnLoadActor(SingleBase<PlayerInfo>.getInstance.CurrActor);
         objTrail.gameObject.SetActive(true);
-        if (isAutoPlay) ExitCannot();
+        if (isAutoPlay) ExitCannon();
     }
 
     private void PlayerInit()
@@ -107,7 +107,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
         transform.SetParent(null);
         SetPlayerState();
         SingletonMono<MapControl>.Instance.GetCurrLevelData.OnPlayerDie();
-        TaskManager.CreateTask(YieldOpenRestar(), true);
+        TaskManager.CreateTask(YieldOpenRestart(), true);
         SingleBase<SoundManager>.getInstance.Vibrate();
         FollowCamera.DoShake(0.3f);
         PlayAnimation("Die");
@@ -133,7 +133,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
     /// 打开复活界面
     /// </summary>
     /// <returns></returns>
-    IEnumerator YieldOpenRestar()
+    IEnumerator YieldOpenRestart()
     {
         yield return new WaitForSeconds(1.7f);
         SingleBase<UIManager>.getInstance.Open<Restart>();
@@ -171,7 +171,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
                 PlayAnimation("Idle");
 
 
-                isActroShowEnd = true;
+                isActorShowEnd = true;
             });
         }
     }
@@ -179,7 +179,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
     protected override void Update()
     {
         if (!isStartGame) return;
-        if (!isActroShowEnd) return;
+        if (!isActorShowEnd) return;
         if (SingleBase<PlayerInfo>.getInstance.IsDie) return;
         if (isMove)
             transform.Translate(transform.up * moveSpeed * Time.deltaTime, Space.World);
@@ -201,7 +201,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
     {
 
         // Inside a FixedAuto cannon a tap does nothing. Other cannons handle the launch through
-        // OnExit. With no cannon, ExitCannot launches from the start position; a tap while
+        // OnExit. With no cannon, ExitCannon launches from the start position; a tap while
         // already flying does nothing, so lastCannon stays the cannon left last.
         if (currCannon != null)
         {
@@ -212,7 +212,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
         }
         else if (!isMove)
         {
-            ExitCannot();
+            ExitCannon();
         }
         if (SingletonMono<GameManager>.Instance.IsNewUserGuide)
         {
@@ -223,7 +223,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
     /// <summary>
     /// 从大炮中出逃
     /// </summary>
-    public void ExitCannot()
+    public void ExitCannon()
     {
         SingleBase<SoundManager>.getInstance.PlaySound(SoundName.Launch);
         PlayAnimation("Fly");
@@ -244,7 +244,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
     /// <summary>
     /// 进入大炮
     /// </summary>
-    public void EnterCannot(Element_Cannon_Base cannon)
+    public void EnterCannon(Element_Cannon_Base cannon)
     {
         currCannon = cannon;
         StopLaunch();
@@ -252,7 +252,7 @@ public class PlayerControl : SingletonMono<PlayerControl>
         // movement and rotation until launch.
         transform.SetParent(currCannon.Gun);
         GameTool.InitTrans(transform);
-        // The collider is off inside a cannon and back on in ExitCannot.
+        // The collider is off inside a cannon and back on in ExitCannon.
         TriggerCollider.enabled = false;
         PlayAnimation("Idle");
     }

@@ -242,9 +242,9 @@ public class PlayerInfo : SingleBase<PlayerInfo>
                     PopupBoxManager.Show(new PopupBoxData()
                     {
                         icon = GetItemIcon(type),
-                        info = GameTool.ToLangeuage(1037).Replace("XXX", GameTool.GoldToString(value)),
-                        title = GameTool.ToLangeuage(1038),
-                        btnYesText = GameTool.ToLangeuage(1042),
+                        info = GameTool.ToLanguage(1037).Replace("XXX", GameTool.GoldToString(value)),
+                        title = GameTool.ToLanguage(1038),
+                        btnYesText = GameTool.ToLanguage(1042),
                         PopupBoxType = PopupBoxType.Yes,
                         num = 0
                     });
@@ -256,9 +256,9 @@ public class PlayerInfo : SingleBase<PlayerInfo>
                     PopupBoxManager.Show(new PopupBoxData()
                     {
                         icon = GetItemIcon(type, actorData.DataTemp.ImageName),
-                        info = GameTool.ToLangeuage(1041),
-                        title = GameTool.ToLangeuage(1040),
-                        btnYesText = GameTool.ToLangeuage(1042),
+                        info = GameTool.ToLanguage(1041),
+                        title = GameTool.ToLanguage(1040),
+                        btnYesText = GameTool.ToLanguage(1042),
                         PopupBoxType = PopupBoxType.Yes,
                         num = 0
                     });

@@ -29,11 +29,11 @@ public class Restart : UIBase
 
     GameObject objRestart;
     GameObject objTimeOver;
-    GameObject objTimeing;
+    GameObject objTiming;
 
     Animator aniRestart;
     Animator aniTimeOver;
-    Animator aniTimeing;
+    Animator aniTiming;
 
     TaskManager.TaskState task;
 
@@ -57,11 +57,11 @@ public class Restart : UIBase
 
         objRestart = GetChildElement<Transform>("PicTitleLive").gameObject;
         objTimeOver = GetChildElement<Transform>("PicTitleDie").gameObject;
-        objTimeing = GetChildElement<Transform>("PicTitle").gameObject;
+        objTiming = GetChildElement<Transform>("PicTitle").gameObject;
 
         aniRestart = objRestart.GetComponent<Animator>();
         aniTimeOver = objTimeOver.GetComponent<Animator>();
-        aniTimeing = objTimeing.GetComponent<Animator>();
+        aniTiming = objTiming.GetComponent<Animator>();
     }
 
     protected override void Open(params object[] values)
@@ -75,11 +75,11 @@ public class Restart : UIBase
         restartIndex = SingleBase<PlayerInfo>.getInstance.RestartCount;
         // The cost grows with the restart count and stays on the last entry once the list runs
         // out: with 3 costs the fifth revive uses index 2. The list must not be empty.
-        if (restartIndex >= GameConfig.ListRestarGoldCost.Count)
+        if (restartIndex >= GameConfig.ListRestartGoldCost.Count)
         {
-            restartIndex = GameConfig.ListRestarGoldCost.Count - 1;
+            restartIndex = GameConfig.ListRestartGoldCost.Count - 1;
         }
-        lblGold.text = GameTool.GoldToString(GameConfig.ListRestarGoldCost[restartIndex]);
+        lblGold.text = GameTool.GoldToString(GameConfig.ListRestartGoldCost[restartIndex]);
         isRestart = false;
         // Each exit path either lets this task finish or stops it, then clears the field.
         task = TaskManager.CreateTask(YieldClose(), true);
@@ -99,19 +99,19 @@ public class Restart : UIBase
         switch (state)
         {
             case 1:
-                objTimeing.SetActive(true);
+                objTiming.SetActive(true);
                 objTimeOver.SetActive(false);
                 objRestart.SetActive(false);
-                aniTimeing.Play("waitdie");
+                aniTiming.Play("waitdie");
                 break;
             case 2:
-                objTimeing.SetActive(false);
+                objTiming.SetActive(false);
                 objTimeOver.SetActive(false);
                 objRestart.SetActive(true);
                 aniRestart.Play("Nodie");
                 break;
             case 3:
-                objTimeing.SetActive(false);
+                objTiming.SetActive(false);
                 objTimeOver.SetActive(true);
                 objRestart.SetActive(false);
                 aniTimeOver.Play("DIE");
@@ -153,7 +153,7 @@ public class Restart : UIBase
     void OnBtnGoldClick()
     {
         // Gold must exceed the cost; holding exactly the cost shows the tip instead.
-        if (SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold, 0) > GameConfig.ListRestarGoldCost[restartIndex])
+        if (SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold, 0) > GameConfig.ListRestartGoldCost[restartIndex])
         {
 
             if (GameManager.Instance.LevelType == LevelType.Normal)
@@ -166,12 +166,12 @@ public class Restart : UIBase
             }
 
             // Cost is passed the negated price.
-            SingleBase<PlayerInfo>.getInstance.Cost(ItemType.Gold, -GameConfig.ListRestarGoldCost[restartIndex]);
+            SingleBase<PlayerInfo>.getInstance.Cost(ItemType.Gold, -GameConfig.ListRestartGoldCost[restartIndex]);
             OnRestart();
         }
         else
         {
-            PopupBoxManager.ShowTip(GameTool.ToLangeuage(1056));
+            PopupBoxManager.ShowTip(GameTool.ToLanguage(1056));
         }
     }
 

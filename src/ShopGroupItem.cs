@@ -64,8 +64,8 @@ public class ShopGroupItem : UIBase
 
         this.actorData = actorData;
 
-        lblName.text = GameTool.ToLangeuage(actorData.DataTemp.Name);
-        lblDes.text = GameTool.ToLangeuage(actorData.DataTemp.Des);
+        lblName.text = GameTool.ToLanguage(actorData.DataTemp.Name);
+        lblDes.text = GameTool.ToLanguage(actorData.DataTemp.Des);
         lblGold.text = actorData.DataTemp.CurrencyCost;
 
         // ListIcon must hold at least one sprite name. Entry 0 is the still icon, and every entry
@@ -164,7 +164,7 @@ public class ShopGroupItem : UIBase
             }
             else
             {
-                PopupBoxManager.ShowTip(1056.ToLangeuage());
+                PopupBoxManager.ShowTip(1056.ToLanguage());
             }
         }
     }

@@ -31,7 +31,7 @@ public class ThreeKey : UIBase
         }
         picRewardIcon = GetChildElement<SequenceFrame>("PicReward");
         picRewardIcon.enabled = false;
-        btnVideo = GameTool.SetBtnFunc(GetChildElement<Button>("ButtonKeyAD"), OnBtnVidoeClick);
+        btnVideo = GameTool.SetBtnFunc(GetChildElement<Button>("ButtonKeyAD"), OnBtnVideoClick);
         btnNoThanks = GameTool.SetBtnFunc(GetChildElement<Button>("NoThanks"), OnBtnNoThanksClick);
         groupKeyItem = GetChildElement<Transform>("GroupKey").gameObject;
         btnClose = GameTool.SetBtnFunc(GetChildElement<Button>("TextClose"), OnBtnCloseClick);
@@ -120,7 +120,7 @@ public class ThreeKey : UIBase
                     spriteArray[i] = ResourcesManager.GetSprite(dataItem.ListIcon[i]);
                 }
                 picRewardIcon.animSpeed = 10;
-                lblRewardNum.text = GameTool.ToLangeuage(dataItem.DataTemp.Name);
+                lblRewardNum.text = GameTool.ToLanguage(dataItem.DataTemp.Name);
                 break; ;
         }
         picRewardIcon.SpriteArray = spriteArray;
@@ -175,7 +175,7 @@ public class ThreeKey : UIBase
         SDKManager.LogEvent("click3keynovideo", (videoNum + 1).ToString());
         SingleBase<UIManager>.getInstance.Close<ThreeKey>();
     }
-    private void OnBtnVidoeClick()
+    private void OnBtnVideoClick()
     {
         // DoReward runs only when the ad reports completion.
         SDKManager.ShowVideo(ADTrigger.keyOpen, DoReward);
@@ -330,7 +330,7 @@ public class BoxItem
                     {
                         spriteArray[i] = ResourcesManager.GetSprite(dataItem.ListIcon[i]);
                     }
-                    lblNum.text = GameTool.ToLangeuage(dataItem.DataTemp.Name);
+                    lblNum.text = GameTool.ToLanguage(dataItem.DataTemp.Name);
                     picIcon.animSpeed = 10;
                     break; ;
             }

@@ -63,7 +63,7 @@ public class UIBase : MonoBase
 
     protected virtual void Close(float time)
     {
-        closeTask = TaskManager.CreateTask(YildClose(time));
+        closeTask = TaskManager.CreateTask(YieldClose(time));
     }
 
     public void Show(bool isShow, float time = 0f, params object[] value)
@@ -110,7 +110,7 @@ public class UIBase : MonoBase
         return objDic[cName].GetComponent<T>();
     }
 
-    protected IEnumerator YildClose(float time)
+    protected IEnumerator YieldClose(float time)
     {
         yield return new WaitForSeconds(time);
         OnCloseComplete();

@@ -97,11 +97,11 @@ public class RuleTests
         Assert.Contains(actorId, new[] { 2, 3, 4 });
         Assert.Equal((ItemType.Skin, actorId), (skin.GetRewardType(out int again), again));
         DataModuleManger.ActorDataModule.Unlock(actorId);
-        Assert.Equal((ItemType.Gold, GameConfig.SkinDefualtGoldValue), (skin.GetRewardType(out _), skin.Num));
+        Assert.Equal((ItemType.Gold, GameConfig.SkinDefaultGoldValue), (skin.GetRewardType(out _), skin.Num));
 
         BoxRewardDataTemp missing = Reward("1,1,0,10");
         missing.RewardItemID = 999;
-        Assert.Equal((ItemType.Gold, GameConfig.SkinDefualtGoldValue), (missing.GetRewardType(out _), missing.Num));
+        Assert.Equal((ItemType.Gold, GameConfig.SkinDefaultGoldValue), (missing.GetRewardType(out _), missing.Num));
         Assert.Throws<IndexOutOfRangeException>(() => Reward("0,0,100"));
     }
 
@@ -240,12 +240,12 @@ public class RuleTests
         Console.SetOut(log);
         try
         {
-            GameTool.GetServetTime();
+            GameTool.GetServerTime();
             InProcess.FramesUntil(() => log.ToString().Contains("FormatException"));
             Assert.Contains("FormatException", log.ToString());
             Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
 
-            GameTool.GetServetTime();
+            GameTool.GetServerTime();
             InProcess.FramesUntil(() => (bool)downloaded.GetValue(null));
             Assert.True((bool)downloaded.GetValue(null));
             Assert.InRange(GameTool.GetTime(), DeviceClock() - 5, DeviceClock() + 5);
