@@ -134,7 +134,7 @@ public class BattleUI : UIBase
             {
                 // Slot i lights when the key count exceeds i. With 2 keys, slots 0 and 1 light,
                 // and any count of 3 or more lights all three.
-                picKeyArray[i].gameObject.SetActive(i < PlayerInfo.getInstance.GetItemType(ItemType.Key));
+                picKeyArray[i].gameObject.SetActive(i < PlayerInfo.getInstance.GetItemNum(ItemType.Key));
             }
         }
     }

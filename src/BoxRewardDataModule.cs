@@ -20,23 +20,23 @@ public class BoxRewardDataModule:DataModuleBase
     {
         // Templates must be loaded before the items, because BoxRewardDataItem looks up its
         // templates through GetTempData while it is being built.
-        var listModel = DataModuleManger.localModelManager.GetBoxReward_RewardModelInstance().GetAllElements();
-        for (int i = 0; i < listModel.Count; i++)
+        var listReward = DataModuleManger.localModelManager.GetBoxReward_RewardModelInstance().GetAllElements();
+        for (int i = 0; i < listReward.Count; i++)
         {
-            var item = new BoxRewardDataReward(listModel[i]);
+            var item = new BoxRewardDataReward(listReward[i]);
             dicDataReward[item.DataTemp.ID] = item;
 
         }
-        var listModel1 = DataModuleManger.localModelManager.GetBoxReward_TempModelInstance().GetAllElements();
-        for (int i = 0; i < listModel1.Count; i++)
+        var listTemp = DataModuleManger.localModelManager.GetBoxReward_TempModelInstance().GetAllElements();
+        for (int i = 0; i < listTemp.Count; i++)
         {
-            var item = new BoxRewardDataTemp(listModel1[i]);
+            var item = new BoxRewardDataTemp(listTemp[i]);
             dicDataTemp[item.DataTemp.ID] = item;
         }
-        var listModel2 = DataModuleManger.localModelManager.GetBoxReward_ItemModelInstance().GetAllElements();
-        for (int i = 0; i < listModel2.Count; i++)
+        var listItem = DataModuleManger.localModelManager.GetBoxReward_ItemModelInstance().GetAllElements();
+        for (int i = 0; i < listItem.Count; i++)
         {
-            var item = new BoxRewardDataItem(listModel2[i], this);
+            var item = new BoxRewardDataItem(listItem[i], this);
             dicData[item.DataTemp.ID] = item;
             listData.Add(item);
         }

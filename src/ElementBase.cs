@@ -47,11 +47,11 @@ public abstract class ElementBase : MonoBase,IElement
         return transform.name;
     }
 
-    protected virtual void SetCollider(bool isTrue)
+    protected virtual void SetCollider(bool isTrigger)
     {
         for (int i = 0; i <  listCollider.Count; i++)
         {
-            listCollider[i].isTrigger = isTrue;
+            listCollider[i].isTrigger = isTrigger;
         }
     }
 }

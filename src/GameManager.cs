@@ -88,7 +88,7 @@ public class GameManager : SingletonMono<GameManager>
             case LevelType.Normal:
                 // With 3 or more keys and a completed level, ThreeKey opens first and GameResult
                 // opens from its callback. Otherwise GameResult opens directly.
-                if (SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Key) >= 3)
+                if (SingleBase<PlayerInfo>.getInstance.GetItemNum(ItemType.Key) >= 3)
                 {
                     if ((data as NormalLevelData).IsComplete)
                     {

@@ -120,12 +120,12 @@ public class GameResult : UIBase
                 // gives p 45, then 5, so 4 pips. 1.0 gives 100, then 10, so 9 pips. 0 gives 0
                 // pips.
                 int p = (int)(tdata.LevelProgress * 100);
-                int pP = (p / 10);
+                int pipCount = (p / 10);
                 if (p % 10 > 0) {
-                    pP++;
+                    pipCount++;
                 }
-                pP--;
-                if (pP < 0) pP = 0;
+                pipCount--;
+                if (pipCount < 0) pipCount = 0;
 
                 // Hide all pips first; YieldShowProgress then reveals them one at a time.
                 for (int i = 0; i < levelSliderArray.Length; i++)
@@ -133,7 +133,7 @@ public class GameResult : UIBase
                     levelSliderArray[i].gameObject.SetActive(false);
                 }
 
-                TaskManager.CreateTask(YieldShowProgress(pP));
+                TaskManager.CreateTask(YieldShowProgress(pipCount));
 
                 lblLevelSlider.text = p.ToString();
 

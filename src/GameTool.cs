@@ -170,7 +170,7 @@ public static class GameTool
     #endregion
     #region 获取时间
     static DateTime ServerTime = new DateTime();
-    static double GameTimerScend;
+    static double DownloadGameTime;
     static bool IsServerTimeDownload = false;
 
     /// <summary>
@@ -182,7 +182,7 @@ public static class GameTool
         long systemTime = 0;
         if (IsServerTimeDownload)
         {
-            DateTime curDate = ServerTime.AddSeconds(GameApp.GameTime - GameTimerScend);
+            DateTime curDate = ServerTime.AddSeconds(GameApp.GameTime - DownloadGameTime);
             // There are 10,000,000 ticks per second, so this yields whole seconds.
             systemTime = (curDate.Ticks - 621355968000000000) / (10000000);
         }
@@ -227,7 +227,7 @@ public static class GameTool
             TimeSpan LocalDiffUtcTime = UtcTime - localTime;
             ServerTime = OldTime - LocalDiffUtcTime;
             // Stores the game time at the fetch so GetTime can add what has elapsed since.
-            GameTimerScend = GameApp.GameTime;
+            DownloadGameTime = GameApp.GameTime;
             // Set only once the body has been read, so a body that is no number leaves GetTime on
             // the device clock.
             IsServerTimeDownload = true;

@@ -11,7 +11,7 @@ public class LevelDataModule:DataModuleBase
     /// <summary>
     /// Keys are the levels opened by LevelComplete. Values are always written as 0 here.
     /// </summary>
-    public Dictionary<int, int> listNewUnlock = new Dictionary<int, int>();
+    public Dictionary<int, int> dicNewUnlock = new Dictionary<int, int>();
 
     public LevelDataModule()
     {
@@ -47,7 +47,7 @@ public class LevelDataModule:DataModuleBase
             {
                 PlayerInfo.getInstance.CurrLevelId += 1;
                 next.SetLevelState(LevelState.Locking);
-                listNewUnlock[next.DataTemp.ID] = 0;
+                dicNewUnlock[next.DataTemp.ID] = 0;
             }
         }
     }
@@ -93,7 +93,7 @@ public class LevelItemData : DataItemBase
     private void ReadMap()
     {
         // Example: MapID "4|5" and StartAndEndMap "a,b;c" give [a, b, 1_map4, 1_map5, c].
-        // StartAndEndMap must contain ';', or temp2[1] throws.
+        // StartAndEndMap must contain ';', or startAndEndMaps[1] throws.
         var temps = dataTemp.MapID.Split('|');
         
         foreach (var t in temps)
@@ -104,17 +104,17 @@ public class LevelItemData : DataItemBase
             }
         }
 
-        var temp2 = dataTemp.StartAndEndMap.Split(';');
+        var startAndEndMaps = dataTemp.StartAndEndMap.Split(';');
         
-        var temp3 = temp2[0].Split(',');
+        var startMaps = startAndEndMaps[0].Split(',');
         
-        var temp4 = temp2[1].Split(',');
+        var endMaps = startAndEndMaps[1].Split(',');
         
         // Walks backwards while inserting at the front, so the start maps keep their written
         // order.
-        for (int i = temp3.Length-1; i >= 0; i--)
+        for (int i = startMaps.Length-1; i >= 0; i--)
         {
-            var temp = temp3[i];
+            var temp = startMaps[i];
             
             if (!string.IsNullOrEmpty(temp))
             {
@@ -122,9 +122,9 @@ public class LevelItemData : DataItemBase
             }
         }
         
-        for (int i = 0; i < temp4.Length; i++)
+        for (int i = 0; i < endMaps.Length; i++)
         {
-            var temp = temp4[i];
+            var temp = endMaps[i];
             
             if (!string.IsNullOrEmpty(temp))
             {

@@ -140,7 +140,7 @@ public class Main : UIBase
         ItemType itemType = (ItemType)v;
         if (itemType == ItemType.Gold)
         {
-            lblGold.text = GameTool.GoldToString(SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold, 0));
+            lblGold.text = GameTool.GoldToString(SingleBase<PlayerInfo>.getInstance.GetItemNum(ItemType.Gold, 0));
         }
     }
 

@@ -43,7 +43,7 @@ public class MainItem : UIBase
 
         // A newly unlocked level plays LevelUnlock once. Its entry is removed after 0.93 s, so
         // later refreshes do not replay it.
-        if (DataModuleManger.LevelDataModule.listNewUnlock.ContainsKey(levelItemData.DataTemp.ID))
+        if (DataModuleManger.LevelDataModule.dicNewUnlock.ContainsKey(levelItemData.DataTemp.ID))
         {
             SetActive(picBg1.gameObject, true);
             SetActive(picLock1.gameObject, true);
@@ -64,7 +64,7 @@ public class MainItem : UIBase
         // picDian stays visible; only the extra background and lock are hidden.
         SetActive(picBg1.gameObject,false);
         SetActive(picLock1.gameObject,false);
-        DataModuleManger.LevelDataModule.listNewUnlock.Remove(levelId);
+        DataModuleManger.LevelDataModule.dicNewUnlock.Remove(levelId);
     }
 
     private void SetActive(GameObject obj,bool isActive)

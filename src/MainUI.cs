@@ -117,9 +117,9 @@ public class MainUI : UIBase
     {
         // Scroll fraction mapped onto a 74-unit track: with 7 pages contentY is 1050, so y 460
         // gives 460 / 920 = 0.5 and the thumb sits at -37.
-        float read = Content.anchoredPosition.y / (contentY - 130);
+        float scrollRate = Content.anchoredPosition.y / (contentY - 130);
         Vector2 v = picScrollbar.rectTransform.anchoredPosition;
-        v.y = read * -74;
+        v.y = scrollRate * -74;
         picScrollbar.rectTransform.anchoredPosition = v;
     }
 

@@ -68,7 +68,7 @@ public class NormalLevelData:LevelDataBase
 
         keyMapIndex = -1;
         //如果钥匙存在则取消
-        if (SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Key) < 3 && levelData.IsHasKey)
+        if (SingleBase<PlayerInfo>.getInstance.GetItemNum(ItemType.Key) < 3 && levelData.IsHasKey)
         {
             KeyItem = "KeyItem_" + levelData.DataTemp.ID;
             if (PlayerPrefsTools.GetData(KeyItem, true))

@@ -183,7 +183,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
     /// </summary>
     /// <param name="type"></param>
     /// <returns></returns>
-    public double GetItemType(ItemType type, double defValue = 0)
+    public double GetItemNum(ItemType type, double defValue = 0)
     {
         // The key is "Item_" plus the enum member name, so renaming a member leaves its saved
         // count behind.
@@ -194,7 +194,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
     /// </summary>
     /// <param name="type"></param>
     /// <param name="value"></param>
-    private void SetItemType(ItemType type, double value)
+    private void SetItemNum(ItemType type, double value)
     {
         PlayerPrefsTools.SetData($"Item_{type.ToString()}", value);
     }
@@ -208,12 +208,12 @@ public class PlayerInfo : SingleBase<PlayerInfo>
     {
         if (isReset)
         {
-            SetItemType(type, value);
+            SetItemNum(type, value);
         }
         else
         {
-            double itemValue = GetItemType(type);
-            SetItemType(type, itemValue + value);
+            double itemValue = GetItemNum(type);
+            SetItemNum(type, itemValue + value);
         }
         EventManager.Call("ITEM_NUM_CHANGE", type);
     }

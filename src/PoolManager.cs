@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Static pool keyed by the name passed to Spawn. listPool holds inactive items ready for reuse and
-/// listQueue holds items currently handed out.
+/// Static pool keyed by the name passed to Spawn. dicPool holds inactive items ready for reuse and
+/// dicQueue holds items currently handed out.
 /// </summary>
 public static class PoolManager
 {
@@ -13,9 +13,9 @@ public static class PoolManager
 
     private static GameObject queueItemRoot;
 
-    private static Dictionary<string, List<PoolItem>> listPool = new Dictionary<string, List<PoolItem>>();
+    private static Dictionary<string, List<PoolItem>> dicPool = new Dictionary<string, List<PoolItem>>();
 
-    private static Dictionary<string, List<PoolItem>> listQueue = new Dictionary<string, List<PoolItem>>();
+    private static Dictionary<string, List<PoolItem>> dicQueue = new Dictionary<string, List<PoolItem>>();
 
     public static GameObject PoolManagerRoot
     {
@@ -67,21 +67,21 @@ public static class PoolManager
         T val = null;
         PoolItem poolItem = null;
         // Both lists are created on first use so Despawn can index them by key without checks.
-        if (!listPool.ContainsKey(name) || listPool[name] == null)
+        if (!dicPool.ContainsKey(name) || dicPool[name] == null)
         {
-            listPool[name] = new List<PoolItem>();
+            dicPool[name] = new List<PoolItem>();
         }
-        if (!listQueue.ContainsKey(name) || listQueue[name] == null)
+        if (!dicQueue.ContainsKey(name) || dicQueue[name] == null)
         {
-            listQueue[name] = new List<PoolItem>();
+            dicQueue[name] = new List<PoolItem>();
         }
-        if (listPool[name].Count > 0)
+        if (dicPool[name].Count > 0)
         {
             // Reuses the oldest despawned item first.
-            val = listPool[name][0].GetComponent<T>();
-            listPool[name].RemoveAt(0);
+            val = dicPool[name][0].GetComponent<T>();
+            dicPool[name].RemoveAt(0);
             poolItem = val.GetComponent<PoolItem>();
-            listQueue[name].Add(poolItem);
+            dicQueue[name].Add(poolItem);
         }
         else
         {
@@ -126,8 +126,8 @@ public static class PoolManager
         if (component != null)
         {
             component.transform.SetParent(PoolItemRoot.transform);
-            listQueue[component.key].Remove(component);
-            listPool[component.key].Add(component);
+            dicQueue[component.key].Remove(component);
+            dicPool[component.key].Add(component);
             component.gameObject.SetActive(false);
         }
     }

@@ -153,7 +153,7 @@ public class Restart : UIBase
     void OnBtnGoldClick()
     {
         // Gold must exceed the cost; holding exactly the cost shows the tip instead.
-        if (SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Gold, 0) > GameConfig.ListRestartGoldCost[restartIndex])
+        if (SingleBase<PlayerInfo>.getInstance.GetItemNum(ItemType.Gold, 0) > GameConfig.ListRestartGoldCost[restartIndex])
         {
 
             if (GameManager.Instance.LevelType == LevelType.Normal)

@@ -157,7 +157,7 @@ public class ShopGroupItem : UIBase
 
             // Gold is deducted by passing a negative amount to Cost, and only after the balance
             // covers the full price.
-            if (PlayerInfo.getInstance.GetItemType(ItemType.Gold) >= cost)
+            if (PlayerInfo.getInstance.GetItemNum(ItemType.Gold) >= cost)
             {
                 Unlock();
                 PlayerInfo.getInstance.Cost(ItemType.Gold, -cost);

@@ -57,7 +57,7 @@ public class ThreeKey : UIBase
         // Open expects values[0] to be a System.Action, and Close invokes it without a null check.
         callBack = (System.Action)values[0];
         videoNum = 0;
-        keyNum = SingleBase<PlayerInfo>.getInstance.GetItemType(ItemType.Key);
+        keyNum = SingleBase<PlayerInfo>.getInstance.GetItemNum(ItemType.Key);
         listReward.Clear();
         dataItem = DataModuleManger.GetDataModule<BoxRewardDataModule>().GetItemData;
         // Draws remove entries from this working copy, and Open refills it each time. The data

@@ -89,7 +89,7 @@ public class UIManager : SingleBase<UIManager>
 
     public T LoadView<T>(Transform parent = null) where T : UIBase
     {
-        string text = typeof(T).ToString();
+        string key = typeof(T).ToString();
         T val = null;
         try
         {
@@ -116,7 +116,7 @@ public class UIManager : SingleBase<UIManager>
         val.transform.localScale = Vector3.one;
         val.transform.localPosition = Vector3.zero;
         // The key is the type name, matching GetView and the prefab file name.
-        dicView[text] = val;
+        dicView[key] = val;
         listView.Add(val);
         return val;
     }

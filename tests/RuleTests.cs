@@ -58,18 +58,18 @@ public class RuleTests
         try
         {
             foreach (LevelItemData level in levels.dicData.Values) level.SetLevelState(LevelState.Lock);
-            levels.listNewUnlock.Clear();
+            levels.dicNewUnlock.Clear();
             player.CurrLevelId = 2;
             player.SelectLevelId = 1;
             levels.LevelComplete();
             Assert.Equal((LevelState.Unlock, 2, LevelState.Lock), (levels.GetDataById(1).LevelState, player.CurrLevelId, levels.GetDataById(3).LevelState));
-            Assert.Empty(levels.listNewUnlock);
+            Assert.Empty(levels.dicNewUnlock);
 
             player.SelectLevelId = 2;
             levels.LevelComplete();
             Assert.Equal((LevelState.Unlock, 3, LevelState.Locking, LevelState.Lock),
                 (levels.GetDataById(2).LevelState, player.CurrLevelId, levels.GetDataById(3).LevelState, levels.GetDataById(4).LevelState));
-            Assert.Equal(new[] { 3 }, levels.listNewUnlock.Keys);
+            Assert.Equal(new[] { 3 }, levels.dicNewUnlock.Keys);
 
             player.CurrLevelId = player.SelectLevelId = last;
             levels.LevelComplete();
@@ -78,7 +78,7 @@ public class RuleTests
         finally
         {
             foreach (LevelItemData level in levels.dicData.Values) level.SetLevelState(level.DataTemp.ID == 1 ? LevelState.Locking : LevelState.Lock);
-            levels.listNewUnlock.Clear();
+            levels.dicNewUnlock.Clear();
             player.CurrLevelId = player.SelectLevelId = 1;
         }
     }
