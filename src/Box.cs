@@ -32,7 +32,7 @@ public class Box : UIBase
         picCloseMask.gameObject.SetActive(false);
         // The shown amount is BoxRewardMultiple × 100, so a multiple of 3 shows "+300". The actual
         // credit comes from OnBoxReward.
-        double gold = PlayerInfo.getInstance.BoxRewardMultiple * 100;
+        double gold = PlayerInfo.getInstance.BoxRewardMultiple * GameConfig.BoxRewardGoldValue;
         lblRewardGold.text = "+" + gold.GoldToString();
 
         btnVideo.gameObject.SetActive(SDKManager.IsEnabledAd(ADTrigger.BoxReward));

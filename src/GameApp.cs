@@ -114,7 +114,7 @@ public class GameApp:SingletonMono<GameApp>
             // Subtracts the DateTime ticks at 1970-01-01 and divides by 10^7 ticks per second,
             // giving whole seconds since 1970. Because DateTime.Now is used, the result is local
             // time. For example, 1970-01-01 00:00:10 gives 10.
-            DicVersionTime[Application.version] = (time .Ticks-621355968000000000)/10000000;
+            DicVersionTime[Application.version] = (time .Ticks-621355968000000000)/TimeSpan.TicksPerSecond;
             PlayerPrefsTools.SetData(Application.version, DicVersionTime[Application.version]);
             Debug.Log("设置版本时间:"+Application.version+"     "+DicVersionTime[Application.version]);
         }

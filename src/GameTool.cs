@@ -184,11 +184,11 @@ public static class GameTool
         {
             DateTime curDate = ServerTime.AddSeconds(GameApp.GameTime - DownloadGameTime);
             // There are 10,000,000 ticks per second, so this yields whole seconds.
-            systemTime = (curDate.Ticks - 621355968000000000) / (10000000);
+            systemTime = (curDate.Ticks - 621355968000000000) / TimeSpan.TicksPerSecond;
         }
         else
         {
-            systemTime = (DateTime.Now.Ticks - 621355968000000000) / (10000000);
+            systemTime = (DateTime.Now.Ticks - 621355968000000000) / TimeSpan.TicksPerSecond;
         }
         return systemTime;
     }

@@ -170,7 +170,7 @@ public class PlayerInfo : SingleBase<PlayerInfo>
         // Gold is multiple * 100; for example, 3 gives 300. boxRewardMultiple is kept until the
         // next successful roll.
         double reward = boxRewardMultiple;
-        reward *= 100;
+        reward *= GameConfig.BoxRewardGoldValue;
 
         SendReward(ItemType.Gold, reward);
         EventManager.Call("OnBoxReward");

@@ -171,7 +171,7 @@ public class Restart : UIBase
         }
         else
         {
-            PopupBoxManager.ShowTip(GameTool.ToLanguage(1056));
+            PopupBoxManager.ShowTip(GameTool.ToLanguage(GameConfig.ShortageOfGold));
         }
     }
 

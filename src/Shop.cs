@@ -182,8 +182,7 @@ public class Shop : UIBase
 
         public void OnRefresh()
         {
-            // The shown amount and DoReward's amount are both 200 and must stay equal.
-            lblGold.text = GameTool.GoldToString(200);
+            lblGold.text = GameTool.GoldToString(GameConfig.ShopGoldValue);
         }
 
         void OnBtnFreeClick()
@@ -193,7 +192,7 @@ public class Shop : UIBase
 
         void DoReward()
         {
-            SingleBase<PlayerInfo>.getInstance.SendReward(ItemType.Gold, 200);
+            SingleBase<PlayerInfo>.getInstance.SendReward(ItemType.Gold, GameConfig.ShopGoldValue);
         }
 
         public void SetActive(bool isActive)

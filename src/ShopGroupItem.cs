@@ -164,7 +164,7 @@ public class ShopGroupItem : UIBase
             }
             else
             {
-                PopupBoxManager.ShowTip(1056.ToLanguage());
+                PopupBoxManager.ShowTip(GameConfig.ShortageOfGold.ToLanguage());
             }
         }
     }

@@ -87,7 +87,7 @@ public class ThreeKey : UIBase
         {
             // Video keys can be claimed at most twice per opening, because videoNum is reset in
             // Open. After the second claim only the close button remains.
-            bool isCanOpen = videoNum < 2;
+            bool isCanOpen = videoNum < GameConfig.BoxRewardVideoTotal;
             btnVideo.gameObject.SetActive(isCanOpen && SDKManager.IsEnabledAd(ADTrigger.keyOpen));
             btnNoThanks.gameObject.SetActive(isCanOpen);
             btnClose.gameObject.SetActive(!isCanOpen);
