@@ -120,7 +120,7 @@ public class BattleUI : UIBase
 
     void ScoreChange(object value)
     {
-        lblScore.text = $"{MapControl.Instance.EndlessLevelData.Score.GoldToString()}";
+        lblScore.text = MapControl.Instance.EndlessLevelData.Score.GoldToString();
     }
 
     void ITEM_NUM_CHANGE(object v)

@@ -72,18 +72,18 @@ public class DownloadGameConfig : SingleBase<DownloadGameConfig>
                         // InsertConfig is flat triples of minLevel, maxLevel and percentage. For
                         // example, {1, 10, 30, 11, -1, 50} gives [1,10]→30 and [11,MaxValue]→50.
                         // An incomplete trailing group is dropped by the integer division.
-                        int gameConfigLength = gameConfigData.InsertConfig.Length / (2 + 1);
+                        int gameConfigLength = gameConfigData.InsertConfig.Length / 3;
                         for (int i = 0; i < gameConfigLength; i++)
                         {
-                            int minLevel = gameConfigData.InsertConfig[i * (2 + 1)];
+                            int minLevel = gameConfigData.InsertConfig[i * 3];
                             // -1 stands for no bound: int.MinValue as the lower end, int.MaxValue
                             // as the upper.
                             if (minLevel == -1)
                                 minLevel = int.MinValue;
-                            int maxLevel = gameConfigData.InsertConfig[i * (2 + 1) + 1];
+                            int maxLevel = gameConfigData.InsertConfig[i * 3 + 1];
                             if (maxLevel == -1)
                                 maxLevel = int.MaxValue;
-                            int percentage = gameConfigData.InsertConfig[i * (2 + 1) + 2];
+                            int percentage = gameConfigData.InsertConfig[i * 3 + 2];
                             // int[] keys compare by reference, so Add never rejects a repeated
                             // range and readers must iterate.
                             GameConfig.DicInsertVideoConfig.Add(new int[] { minLevel, maxLevel }, percentage);

@@ -176,7 +176,7 @@ public class GameApp:SingletonMono<GameApp>
         while (true)
         {
             // Polls the load progress once per frame.
-            LoadSceneUI.SetProgress(1*_asyncOperation.progress);
+            LoadSceneUI.SetProgress(_asyncOperation.progress);
             if (_asyncOperation.progress>=1)
             {
                 break;

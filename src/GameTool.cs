@@ -217,9 +217,7 @@ public static class GameTool
             // 1970 UTC.
             string timestr = www.text.Substring(2);
 
-            DateTime dt = DateTime.MinValue;
-            dt = new DateTime(1970, 1, 1).AddMilliseconds(Convert.ToDouble(timestr));
-            DateTime OldTime = dt;
+            DateTime OldTime = new DateTime(1970, 1, 1).AddMilliseconds(Convert.ToDouble(timestr));
             var UtcTime = DateTime.UtcNow;
             var localTime = DateTime.Now;
             // Subtracting UTC minus local adds the device's local offset to the server's UTC time,
@@ -243,14 +241,10 @@ public static class GameTool
         // Removes every earlier listener, inspector ones included, so repeated calls never stack.
         // The click sound plays before the action.
         btn.onClick.RemoveAllListeners();
-        Action action1 = () =>
+        btn.onClick.AddListener(delegate ()
         {
             SingleBase<SoundManager>.getInstance.PlaySound(SoundName.ButtonClick);
             events();
-        };
-        btn.onClick.AddListener(delegate ()
-        {
-            action1();
         });
         return btn;
     }

@@ -96,8 +96,7 @@ public class LoadSceneUI : UIBase
     {
         // Bar width is progress × 99 at a height of 3, so 0.5 gives 49.5.
         float allLength = 99f;
-        float spProgress = p;
-        sliderSize.x = spProgress * allLength;
+        sliderSize.x = p * allLength;
         picSlider.rectTransform.sizeDelta = sliderSize;
     }
 

@@ -63,8 +63,7 @@ public class ResourcesManager : SingleBase<ResourcesManager>
     /// </summary>
     public void LoadAsync<T>(string name, string path, Action<float> progressCallBack = null, Action<T> completeCallBack = null) where T : UnityEngine.Object
     {
-        string path2 = $"{path}{name}";
-        TaskManager.CreateTask(YieldLoadAsync(path2, progressCallBack, completeCallBack));
+        TaskManager.CreateTask(YieldLoadAsync($"{path}{name}", progressCallBack, completeCallBack));
     }
 
     private IEnumerator YieldLoadAsync<T>(string path, Action<float> progressCallBack, Action<T> completeCallBack) where T : UnityEngine.Object

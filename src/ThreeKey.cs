@@ -121,7 +121,7 @@ public class ThreeKey : UIBase
                 }
                 picRewardIcon.animSpeed = 10;
                 lblRewardNum.text = GameTool.ToLanguage(dataItem.DataTemp.Name);
-                break; ;
+                break;
         }
         picRewardIcon.SpriteArray = spriteArray;
         picRewardIcon.enabled = true;
@@ -332,7 +332,7 @@ public class BoxItem
                     }
                     lblNum.text = GameTool.ToLanguage(dataItem.DataTemp.Name);
                     picIcon.animSpeed = 10;
-                    break; ;
+                    break;
             }
             picIcon.SpriteArray = spriteArray;
             picIcon.enabled = true;

@@ -94,8 +94,7 @@ public class UIBase : MonoBase
         {
             for (int i = 0; i < childCount; i++)
             {
-                Transform tran2 = tran.GetChild(i);
-                CheckObjDic(tran2);
+                CheckObjDic(tran.GetChild(i));
             }
         }
     }

@@ -69,7 +69,7 @@ public class UIManager : SingleBase<UIManager>
     {
         T view = GetView<T>();
         // Closing a view that was never loaded does nothing and the callback is discarded.
-        if (!(view == null))
+        if (view != null)
         {
             // Replaces any callback still pending from an earlier close.
             view.CloseCallBack = CallBack;
