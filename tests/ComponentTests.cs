@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The components prefabs carry and the helpers callers use (job 17), run in-process.</summary>
+/// <summary>The components prefabs carry and the helpers callers use, run in-process.</summary>
 public class ComponentTests
 {
     [Fact]
