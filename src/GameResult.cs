@@ -18,7 +18,7 @@ public class GameResult : UIBase
     GameObject groupEndlessInfo;
     GameObject groupNormalInfo;
 
-    Image picClosMask;
+    Image picCloseMask;
     Text lblLevel;
     Text lblLevelSlider;
     Text lblAddGold;
@@ -46,7 +46,7 @@ public class GameResult : UIBase
         groupEndlessInfo = GetChildElement<Transform>("GroupEndlessInfo").gameObject;
         groupNormalInfo = GetChildElement<Transform>("GroupNormalInfo").gameObject;
 
-        picClosMask = GetChildElement<Image>("picClosMask");
+        picCloseMask = GetChildElement<Image>("picClosMask");
 
         lblLevel = GetChildElement<Text>("lblLevel");
         lblLevelSlider = GetChildElement<Text>("lblLevelProgress");

@@ -24,7 +24,7 @@ public class Restart : UIBase
     /// </summary>
     Text lblTime;
     Text lblGold;
-    Image picClosMask;
+    Image picCloseMask;
     Image picProgress;
 
     GameObject objRestart;
@@ -52,7 +52,7 @@ public class Restart : UIBase
         btnGold = GameTool.SetBtnFunc(GetChildElement<Button>("BtnGold"), OnBtnGoldClick);
         lblTime = GetChildElement<Text>("TextNum");
         lblGold = GameTool.FindObj<Text>(btnGold.transform, "Text (1)");
-        picClosMask = GetChildElement<Image>("picClosMask");
+        picCloseMask = GetChildElement<Image>("picClosMask");
         picProgress = GetChildElement<Image>("PicProcess");
 
         objRestart = GetChildElement<Transform>("PicTitleLive").gameObject;
@@ -67,7 +67,7 @@ public class Restart : UIBase
     protected override void Open(params object[] values)
     {
         base.Open(values);
-        picClosMask.gameObject.SetActive(false);
+        picCloseMask.gameObject.SetActive(false);
         animator.Play("RestartOpen");
         // Five-second countdown; YieldClose uses the same 5 for the progress fill, so change both
         // together.
@@ -190,7 +190,7 @@ public class Restart : UIBase
     {
         // The time argument is not used: the close always waits 0.5 s for the RestartClose
         // animation while the mask covers the view.
-        picClosMask.gameObject.SetActive(true);
+        picCloseMask.gameObject.SetActive(true);
         animator.Play("RestartClose");
         base.Close(0.5f);
     }
